@@ -944,7 +944,7 @@ namespace LayoutDesignerSDK
 			}
 
 			// An empty name means a new object, and a fresh name is issued into item. Otherwise
-			// the current angle is read from the object at EditInfo.rect so the new points can be
+			// the current angle is read from the object named item so the new points can be
 			// rotated relative to it.
 			if (item == "")
 			{
@@ -954,7 +954,7 @@ namespace LayoutDesignerSDK
 			else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref edit_object);
+                EditData2.get_item_object(item, ref edit_object);
                 om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.LineInfo.compo_name = item;
@@ -1087,7 +1087,7 @@ namespace LayoutDesignerSDK
         	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref edit_object);
+                EditData2.get_item_object(item, ref edit_object);
                 om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.RectInfo.compo_name = item;
@@ -1206,7 +1206,7 @@ namespace LayoutDesignerSDK
         	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref edit_object);
+                EditData2.get_item_object(item, ref edit_object);
                 om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.FillInfo.compo_name = item;
@@ -1371,7 +1371,7 @@ namespace LayoutDesignerSDK
 			{
 				//chg image.
                 object edit_object = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref edit_object);
+                EditData2.get_item_object(item, ref edit_object);
                 om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.ImageInfo.compo_name = item;
@@ -1811,7 +1811,7 @@ namespace LayoutDesignerSDK
 				BarcodeType = ob.BarcodeType;
 
 				//wide set.
-				if (PrintData.isSYBEDOR() == true)
+				if (PrintData.isDATECS() == true)
 				{
 					//wide max set.
                     if (GlobalData.SelectLang == "ja-JP")
@@ -1953,7 +1953,7 @@ namespace LayoutDesignerSDK
 	       	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref edit_object);
+                EditData2.get_item_object(item, ref edit_object);
                 om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.BarcodeInfo.compo_name = item;
@@ -1976,7 +1976,7 @@ namespace LayoutDesignerSDK
 			}
 			GlobalData.BarcodeInfo.barcode_type = BarcodeType;
 			GlobalData.BarcodeInfo.hri_locate = HriPos;
-			if (PrintData.isSYBEDOR()){
+			if (PrintData.isDATECS()){
 				// The API width 0..3 is shifted to the printer's range: 2..5 on SYBEDOR and 1..4
 				// on VELNERIX. For example, BAR_WIDTH2 (1) becomes 3 on SYBEDOR.
 				GlobalData.BarcodeInfo.bar_width = BarcodeWidth + 2; // SYBEDOR:2 ~ 5
@@ -2338,7 +2338,7 @@ namespace LayoutDesignerSDK
 	       	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref edit_object);
+                EditData2.get_item_object(item, ref edit_object);
                 om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.BarcodeInfo.compo_name = item;
@@ -2699,7 +2699,7 @@ namespace LayoutDesignerSDK
 	       	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref edit_object);
+                EditData2.get_item_object(item, ref edit_object);
                 om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.TextInfo.compo_name = item;
@@ -2994,7 +2994,7 @@ namespace LayoutDesignerSDK
 	       	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(GlobalData.EditInfo.rect, ref edit_object);
+                EditData2.get_item_object(item, ref edit_object);
                 om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.TextInfo.compo_name = item;
@@ -3188,7 +3188,7 @@ namespace LayoutDesignerSDK
                         int src = (int)doc_cmd_start.CommandId;
                         int para = 0;
                         int page;
-                        if (PrintData.isSYBEDOR() == true)
+                        if (PrintData.isDATECS() == true)
                         {
                             page = (int)GlobalData.PageStart_SYBEDOR[src].num;
                         }
@@ -3230,7 +3230,7 @@ namespace LayoutDesignerSDK
                         int src = (int)doc_cmd_end.CommandId;
                         int para = 0;
                         int page;
-                        if (PrintData.isSYBEDOR() == true)
+                        if (PrintData.isDATECS() == true)
                         {
                             page = (int)GlobalData.PageEnd_SYBEDOR[src].num;
                         }
@@ -3346,7 +3346,7 @@ namespace LayoutDesignerSDK
                     }
 
                     // Command settings.
-                    if (PrintData.isSYBEDOR() == true)
+                    if (PrintData.isDATECS() == true)
                     {
                         page = (int)GlobalData.PageStart_SYBEDOR[src].num; // Number of parameters Command.
                     }
@@ -3367,7 +3367,7 @@ namespace LayoutDesignerSDK
                     // Add command object.
                     doc.CommandId = (uint)doc_list.src;
                     GlobalData.CommandInfo.command_start_size += 4; // Character count of CommandId + control code of Command.
-                    if (PrintData.isSYBEDOR() == true)
+                    if (PrintData.isDATECS() == true)
                     {
                         code = GlobalData.PageStart_SYBEDOR[doc_list.src].code; // Control code.
                     }
@@ -3432,7 +3432,7 @@ namespace LayoutDesignerSDK
                     }
 
                     // Command settings.
-                    if (PrintData.isSYBEDOR() == true)
+                    if (PrintData.isDATECS() == true)
                     {
                         page = (int)GlobalData.PageEnd_SYBEDOR[src].num; // Number of parameters Command.
                     }
@@ -3453,7 +3453,7 @@ namespace LayoutDesignerSDK
                     // Add command object.
                     doc.CommandId = (uint)doc_list.src;
                     GlobalData.CommandInfo.command_end_size += 4; // Character count of CommandId + control code of Command.
-                    if (PrintData.isSYBEDOR() == true)
+                    if (PrintData.isDATECS() == true)
                     {
                         code = GlobalData.PageEnd_SYBEDOR[doc_list.src].code; // Control code.
                     }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using StructData;
 using UIKit;
 using System.Drawing;
 using System.Reflection;
@@ -728,7 +727,7 @@ namespace LayoutDesignerSDK
 		/// </summary>
 		public static void SerialUpdate(ref StructData.StorageObjectItem obj_item)
 		{
-			if (obj_item.type == (uint)Struct.OBJECT_TEXT)
+			if (obj_item.type == (uint)DefineData.OBJECT_TYPE_TEXT)
 			{
 				// variable_data holds a struct, so the changed copy has to be stored back into
 				// obj_item, or the update is lost.
@@ -759,7 +758,7 @@ namespace LayoutDesignerSDK
 
 				obj_item.variable_data = (object)data;
 			} 
-			else if (obj_item.type == (uint)Struct.OBJECT_TEXT_PRINTER) 
+			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_PTEXT) 
 			{
 				StructData.SOP_OBJECT_TEXT_PRINTER data = (StructData.SOP_OBJECT_TEXT_PRINTER)(obj_item.variable_data);
 				serial_number = (uint)data.SerialNumber;
@@ -788,7 +787,7 @@ namespace LayoutDesignerSDK
 
 				obj_item.variable_data = (object)data;
 			} 
-			else if (obj_item.type == (uint)Struct.OBJECT_B_1D) 
+			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_BAR1) 
 			{
 				StructData.SOP_OBJECT_BARCODE_1D data = (StructData.SOP_OBJECT_BARCODE_1D)(obj_item.variable_data);
 				serial_number = (uint)data.SerialNumber;
@@ -817,7 +816,7 @@ namespace LayoutDesignerSDK
 
 				obj_item.variable_data = (object)data;
 			} 
-			else if (obj_item.type == (uint)Struct.OBJECT_B_2D) 
+			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_BAR2) 
 			{
 				StructData.SOP_OBJECT_BARCODE_2D data = (StructData.SOP_OBJECT_BARCODE_2D)(obj_item.variable_data);
 				serial_number = (uint)data.SerialNumber;
@@ -862,7 +861,7 @@ namespace LayoutDesignerSDK
 
 		public static void SerialInit(ref StructData.StorageObjectItem obj_item)
 		{
-			if (obj_item.type == (uint)Struct.OBJECT_TEXT)
+			if (obj_item.type == (uint)DefineData.OBJECT_TYPE_TEXT)
 			{
 				StructData.SOP_OBJECT_TEXT data = (StructData.SOP_OBJECT_TEXT)(obj_item.variable_data);
 				serial_number = (uint)data.SerialNumber;
@@ -891,7 +890,7 @@ namespace LayoutDesignerSDK
 
 				obj_item.variable_data = (object)data;
 			} 
-			else if (obj_item.type == (uint)Struct.OBJECT_TEXT_PRINTER) 
+			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_PTEXT) 
 			{
 				StructData.SOP_OBJECT_TEXT_PRINTER data = (StructData.SOP_OBJECT_TEXT_PRINTER)(obj_item.variable_data);
 				serial_number = (uint)data.SerialNumber;
@@ -920,7 +919,7 @@ namespace LayoutDesignerSDK
 
 				obj_item.variable_data = (object)data;
 			} 
-			else if (obj_item.type == (uint)Struct.OBJECT_B_1D) 
+			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_BAR1) 
 			{
 				StructData.SOP_OBJECT_BARCODE_1D data = (StructData.SOP_OBJECT_BARCODE_1D)(obj_item.variable_data);
 				serial_number = (uint)data.SerialNumber;
@@ -949,7 +948,7 @@ namespace LayoutDesignerSDK
 
 				obj_item.variable_data = (object)data;
 			} 
-			else if (obj_item.type == (uint)Struct.OBJECT_B_2D) 
+			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_BAR2) 
 			{
 				StructData.SOP_OBJECT_BARCODE_2D data = (StructData.SOP_OBJECT_BARCODE_2D)(obj_item.variable_data);
 				serial_number = (uint)data.SerialNumber;

@@ -1,0 +1,38 @@
+// Draws a small label through LibApi and saves it: dotnet run --project example -- LAYOUT.sop
+using System;
+using System.Drawing;
+using LayoutDesignerSDK;
+
+class Program
+{
+    static int Main(string[] args)
+    {
+        if (args.Length < 1)
+        {
+            Console.Error.WriteLine("usage: Example LAYOUT.sop");
+            return 2;
+        }
+        var api = new LibApi();
+        string text = "", line = "";
+        bool ok = api.InitSdk()
+            && api.NewSopFile(LibApi.PRINTER_SK1_21, 384, 240, 0, 0)
+            && api.SetTextData(ref text, new Rectangle(8, 8, 200, 40), "Label 42", LibApi.TEXT_SOURCE_TEXT, "DejaVu Sans", 12,
+                LibApi.TEXT_BOLD_DISABLE, LibApi.TEXT_ITALIC_DISABLE, LibApi.TEXT_UNDERLINE_DISABLE, LibApi.TEXT_STRIKEOUT_DISABLE,
+                LibApi.CHARACTER_SET_EURO, LibApi.TEXT_ALIGN_LEFT, LibApi.TEXT_AUTO_SIZE_DISABLE, LibApi.OBJECT_ANGLE0)
+            && api.SetLineData(ref line, new Point(8, 56), new Point(376, 56), LibApi.LINE_WIDTH_2DOT, LibApi.LINE_TYPE_SOLID, LibApi.OBJECT_ANGLE0)
+            && api.SaveSopFile(args[0]);
+        if (!ok)
+        {
+            Console.Error.WriteLine("error " + api.ResultErrorCode);
+            return 1;
+        }
+        string[] names = new string[16];
+        int count = 0;
+        api.GetObjectList(ref names, ref count);
+        for (int i = 0; i < count; i++)
+        {
+            Console.WriteLine(names[i]);
+        }
+        return 0;
+    }
+}
