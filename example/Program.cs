@@ -1,4 +1,5 @@
-// Draws a small label through LibApi and saves it: dotnet run --project example -- LAYOUT.sop
+// Draws a small label through LibApi, saves it and writes its preview:
+//   dotnet run --project example -- LAYOUT.sop PREVIEW.png
 using System;
 using System.Drawing;
 using LayoutDesignerSDK;
@@ -7,9 +8,9 @@ class Program
 {
     static int Main(string[] args)
     {
-        if (args.Length < 1)
+        if (args.Length < 2)
         {
-            Console.Error.WriteLine("usage: Example LAYOUT.sop");
+            Console.Error.WriteLine("usage: Example LAYOUT.sop PREVIEW.png");
             return 2;
         }
         var api = new LibApi();
@@ -24,7 +25,8 @@ class Program
                 LibApi.BARCODE1D_TYPE_JAN13, LibApi.HRI_LOCATE_NONE, LibApi.BAR_WIDTH2, LibApi.OBJECT_ANGLE0)
             && api.SetBarcode2dData(ref bar2, new Rectangle(260, 70, 1, 1), "https://example.com/42", LibApi.BARCODE_SOURCE_TEXT,
                 LibApi.BARCODE2D_TYPE_QRCODE, LibApi.QRCODE_CELL_SIZE4, LibApi.QRCODE_ECC_M, 0, 0, LibApi.OBJECT_ANGLE0)
-            && api.SaveSopFile(args[0]);
+            && api.SaveSopFile(args[0])
+            && api.PreviewSopFile(args[1]);
         if (!ok)
         {
             Console.Error.WriteLine("error " + api.ResultErrorCode);

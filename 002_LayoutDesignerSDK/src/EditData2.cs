@@ -186,7 +186,8 @@ namespace LayoutDesignerSDK
 
         /// <summary>
         /// Builds a log record of the kind: the header from MouseUI (a line from its start and end
-        /// points, a document macro without geometry) and the data from the kind's settings.
+        /// points, a document macro without geometry, an auto-sized text as large as its text) and
+        /// the data from the kind's settings.
         /// </summary>
         static bool ItemMake(uint kind, string name, uint operation, out StructData.StorageObjectItem item)
         {
@@ -201,6 +202,12 @@ namespace LayoutDesignerSDK
                 case DefineData.OBJECT_TYPE_TEXT:
                     data = TextMake();
                     angle = GlobalData.TextInfo.compo_angle;
+                    if (GlobalData.TextInfo.auto_size == 1u)
+                    {
+                        // 自動サイズ: 矩形を文字列の大きさにする
+                        Size size = ViewData.TextSize((StructData.SOP_OBJECT_TEXT)data);
+                        rect.Size = ((angle & 1) != 0) ? new Size(size.Height, size.Width) : size;
+                    }
                     break;
                 case DefineData.OBJECT_TYPE_PTEXT:
                     data = PTextMake();

@@ -23,6 +23,16 @@ namespace Foundation
     {
     }
 
+    public class NSString : NSObject
+    {
+        internal readonly string Value;
+
+        public NSString(string value)
+        {
+            Value = value;
+        }
+    }
+
     public class NSData : NSObject
     {
         readonly byte[] bytes;
