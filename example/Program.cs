@@ -1,5 +1,6 @@
-// Draws a small label through LibApi, saves it and writes its preview:
-//   dotnet run --project example -- LAYOUT.sop PREVIEW.png
+// Draws a small label through LibApi, saves it, writes its preview and, given a port, prints it
+// to the printer (stand-in) listening there on this machine:
+//   dotnet run --project example -- LAYOUT.sop PREVIEW.png [PORT]
 using System;
 using System.Drawing;
 using LayoutDesignerSDK;
@@ -10,7 +11,7 @@ class Program
     {
         if (args.Length < 2)
         {
-            Console.Error.WriteLine("usage: Example LAYOUT.sop PREVIEW.png");
+            Console.Error.WriteLine("usage: Example LAYOUT.sop PREVIEW.png [PORT]");
             return 2;
         }
         var api = new LibApi();
@@ -26,7 +27,8 @@ class Program
             && api.SetBarcode2dData(ref bar2, new Rectangle(260, 70, 1, 1), "https://example.com/42", LibApi.BARCODE_SOURCE_TEXT,
                 LibApi.BARCODE2D_TYPE_QRCODE, LibApi.QRCODE_CELL_SIZE4, LibApi.QRCODE_ECC_M, 0, 0, LibApi.OBJECT_ANGLE0)
             && api.SaveSopFile(args[0])
-            && api.PreviewSopFile(args[1]);
+            && api.PreviewSopFile(args[1])
+            && (args.Length < 3 || api.WLANPrintSopFile("127.0.0.1", int.Parse(args[2]), 1));
         if (!ok)
         {
             Console.Error.WriteLine("error " + api.ResultErrorCode);

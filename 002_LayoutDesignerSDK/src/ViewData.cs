@@ -305,9 +305,65 @@ namespace LayoutDesignerSDK
             }
         }
 
+        /// <summary>
+        /// Draws print_image and fills the blocks that PrintData.MakeImageToData frames round its
+        /// bitmap, each from its start:
+        ///   rev  (64 bytes)   the document macro's start commands, each its code's bytes
+        ///   plot (64 bytes)   the document macro's end commands
+        ///   big  (4096 bytes) each printer-font text object as printer commands:
+        ///     1B 24 xL xH  ESC $   horizontal position: the object's left
+        ///     1D 24 yL yH  GS $    vertical position: the text's base line, 27 dots a height
+        ///                          zoom below the object's top
+        ///     1B 4D n      ESC M   font A (0) or B (1)
+        ///     1D 21 n      GS !    zoom: (width zoom - 1) * 16 + (height zoom - 1)
+        ///     1B 45 n      ESC E   bold off (0) or on (1)
+        ///     1B 2D n      ESC -   underline off (0) or on (1)
+        ///     1B 34 n      ESC 4   italic off (0) or on (1)
+        ///     then the text in Shift_JIS
+        /// </summary>
         public static void PrinterPlotData(ref byte[] rev, ref int rev_size, ref byte[] big, ref int big_size, ref byte[] plot, ref int plot_size)
         {
-            throw new NotImplementedException();
+            string macro = EditData2.MacroNameGet();
+            object edit_object = null;
+
+            PlotData(1);
+            rev_size = big_size = plot_size = 0;
+            if (macro != "" && EditData2.get_item_object(macro, ref edit_object))
+            {
+                StructData.SOP_OBJECT_MACRO commands = (StructData.SOP_OBJECT_MACRO)((StructData.StorageObjectItem)edit_object).variable_data;
+                foreach (StructData.DocMacro command in commands.StartCommand)
+                {
+                    Append(rev, ref rev_size, Convert.FromHexString(command.Command));
+                }
+                foreach (StructData.DocMacro command in commands.EndCommand)
+                {
+                    Append(plot, ref plot_size, Convert.FromHexString(command.Command));
+                }
+            }
+            foreach (StructData.StorageObjectItem item in GlobalData.ObjectViewList)
+            {
+                if (item.variable_data is StructData.SOP_OBJECT_TEXT_PRINTER text)
+                {
+                    StructData.SOP_OBJECT_HEADER header = (StructData.SOP_OBJECT_HEADER)item.header_data;
+                    uint x = header.ObjectStartX;
+                    uint y = header.ObjectStartY + 27 * text.HeightZoom;
+                    Append(big, ref big_size, new byte[] {
+                        0x1B, 0x24, (byte)x, (byte)(x >> 8),
+                        0x1D, 0x24, (byte)y, (byte)(y >> 8),
+                        0x1B, 0x4D, (byte)text.PrinterFont,
+                        0x1D, 0x21, (byte)((text.WidthZoom - 1) * 16 + (text.HeightZoom - 1)),
+                        0x1B, 0x45, (byte)text.FontBold,
+                        0x1B, 0x2D, (byte)text.FontUnderline,
+                        0x1B, 0x34, (byte)text.FontItalic });
+                    Append(big, ref big_size, Portable.Text.Encoding.GetEncoding("Shift_JIS").GetBytes(text.Text));
+                }
+            }
+        }
+
+        static void Append(byte[] buffer, ref int size, byte[] bytes)
+        {
+            bytes.CopyTo(buffer, size);
+            size += bytes.Length;
         }
 
         /// <summary>
