@@ -1,5 +1,6 @@
 // Draws a small label through LibApi, saves it, writes its preview and, given a port, prints it
-// to the printer (stand-in) listening there on this machine:
+// to the printer (stand-in) listening there on this machine; where BLE_PERIPHERAL_NAME names the
+// stand-in BLE printer, it prints over BLE too:
 //   dotnet run --project example -- LAYOUT.sop PREVIEW.png [PORT]
 using System;
 using System.Drawing;
@@ -29,6 +30,11 @@ class Program
             && api.SaveSopFile(args[0])
             && api.PreviewSopFile(args[1])
             && (args.Length < 3 || api.WLANPrintSopFile("127.0.0.1", int.Parse(args[2]), 1));
+        string ble = Environment.GetEnvironmentVariable("BLE_PERIPHERAL_NAME");
+        if (ok && !string.IsNullOrEmpty(ble))
+        {
+            ok = api.BLEPrintSopFileAsync(ble, 1).Result;
+        }
         if (!ok)
         {
             Console.Error.WriteLine("error " + api.ResultErrorCode);

@@ -21,6 +21,22 @@ namespace Foundation
 
     public class NSError : NSObject
     {
+        public NSError(string description = "")
+        {
+            LocalizedDescription = description;
+        }
+
+        public string LocalizedDescription { get; }
+    }
+
+    public class NSErrorEventArgs : EventArgs
+    {
+        public NSErrorEventArgs(NSError error)
+        {
+            Error = error;
+        }
+
+        public NSError Error { get; }
     }
 
     public class NSString : NSObject
@@ -40,6 +56,18 @@ namespace Foundation
         public NSData(byte[] bytes)
         {
             this.bytes = bytes;
+        }
+
+        public static NSData FromArray(byte[] buffer)
+        {
+            return new NSData((byte[])buffer.Clone());
+        }
+
+        public nuint Length => (nuint)bytes.Length;
+
+        public byte[] ToArray()
+        {
+            return (byte[])bytes.Clone();
         }
 
         /// <summary>

@@ -110,7 +110,7 @@ namespace LayoutDesignerSDK.Tests
         /// A black fill, a serial-numbered printer-font text at (120, 30) and a document macro
         /// that feeds 10 before the page and cuts after it.
         /// </summary>
-        static LibApi Label(int printer)
+        internal static LibApi Label(int printer)
         {
             LibApi api = Sdk.New(printer);
             string fill = "", ptext = "", macro = "";
