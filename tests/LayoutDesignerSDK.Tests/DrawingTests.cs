@@ -59,12 +59,13 @@ namespace LayoutDesignerSDK.Tests
         public void PreviewDrawsEveryObjectInsideItsRectangle()
         {
             LibApi api = Sdk.New();
-            string ptext = "", rect = "", line = "", black = "", reverse = "", image = "", bar1 = "", bar2 = "";
+            string ptext = "", rect = "", line = "", black = "", white = "", reverse = "", image = "", bar1 = "", bar2 = "";
             string text = Sdk.AddText(api, "Hello", rect: new Rectangle(10, 10, 150, 30), angle: LibApi.OBJECT_ANGLE90);
             Assert.True(api.SetPTextData(ref ptext, new Rectangle(200, 10, 1, 1), "AB", 0, LibApi.PTEXT_FONTA, 0, 0, 0, 1, 1, 0));
             Assert.True(api.SetRectData(ref rect, new Rectangle(60, 50, 60, 40), 2, LibApi.LINE_TYPE_DASH, LibApi.OBJECT_ANGLE90));
             Assert.True(api.SetLineData(ref line, new Point(130, 60), new Point(190, 60), 3, LibApi.LINE_TYPE_1DOT_CHAIN, 0));
             Assert.True(api.SetFillData(ref black, new Rectangle(200, 50, 60, 40), LibApi.FILL_COLOR_BLACK, 0));
+            Assert.True(api.SetFillData(ref white, new Rectangle(205, 55, 10, 10), LibApi.FILL_COLOR_WHITE, 0));
             Assert.True(api.SetFillData(ref reverse, new Rectangle(230, 60, 60, 40), LibApi.FILL_COLOR_INVERSION, 0));
             Assert.True(api.SetImageData(ref image, new Rectangle(300, 50, 40, 40), HalfBlack("image.png", SKEncodedImageFormat.Png), 0, 128, false, 0));
             Assert.True(api.SetBarcode1dData(ref bar1, new Rectangle(60, 150, 1, 40), "490123456789", 0, LibApi.BARCODE1D_TYPE_JAN13, 0, LibApi.BAR_WIDTH2, LibApi.OBJECT_ANGLE180));
@@ -98,7 +99,9 @@ namespace LayoutDesignerSDK.Tests
             // Turned a quarter, "Hello" runs down the page; the rectangle is drawn inside its box.
             Assert.True(DarkCount(preview, new Rectangle(10, 10, 30, 60)) > DarkCount(preview, new Rectangle(10, 100, 30, 60)));
             Assert.Equal(0, DarkCount(preview, new Rectangle(62, 52, 36, 56)));
-            // The reverse fill turns the black under it white and the white under it black.
+            // The white fill blanks the black under it; the reverse fill turns the black under it
+            // white and the white under it black.
+            Assert.Equal(0, DarkCount(preview, boxes[white]));
             Assert.Equal(0, DarkCount(preview, new Rectangle(231, 61, 28, 28)));
             Assert.Equal(30 * 40, DarkCount(preview, new Rectangle(260, 60, 30, 40)));
             // The printer-font text is placed at its size but its placeholder font has no dots.
