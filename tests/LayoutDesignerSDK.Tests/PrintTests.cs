@@ -204,7 +204,7 @@ namespace LayoutDesignerSDK.Tests
         }
 
         [Fact]
-        public void PrintFailsWhenThePrinterIsBusyOrAbsent()
+        public async Task PrintFailsWhenThePrinterIsBusyOrAbsent()
         {
             LibApi api = Label(LibApi.PRINTER_SK1_21);
             var busy = new TcpListener(IPAddress.Loopback, 0);
@@ -227,7 +227,7 @@ namespace LayoutDesignerSDK.Tests
             });
             Assert.False(api.WLANPrintSopFile("127.0.0.1", port, 1));
             Assert.Equal(LibApi.ERROR_CODE_FILE_PRINT, api.ResultErrorCode);
-            Assert.Equal(0, printer.Result);
+            Assert.Equal(0, await printer);
             busy.Stop();
 
             // Nothing listens on that port now.
