@@ -65,10 +65,11 @@ namespace PrinterStandIn
                 while ((n = stream.Read(buffer, 0, buffer.Length)) > 0)
                 {
                     pending.Write(buffer, 0, n);
-                    byte[] data = pending.ToArray();
-                    if (data.Length >= 2 && data[^2] == 0x1B && data[^1] == 0x76 && !stream.DataAvailable)
+                    byte[] data = pending.GetBuffer();
+                    int length = (int)pending.Length;
+                    if (length >= 2 && data[length - 2] == 0x1B && data[length - 1] == 0x76 && !stream.DataAvailable)
                     {
-                        output.Write(data, 0, data.Length - 2);
+                        output.Write(data, 0, length - 2);
                         output.Flush();
                         pending.SetLength(0);
                         stream.WriteByte(0);
