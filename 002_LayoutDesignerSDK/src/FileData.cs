@@ -75,14 +75,18 @@ namespace LayoutDesignerSDK
             FileStream sop_src;
             int sop_size;
 
-            // The stream is not wrapped in using. If ConvertFromSop throws, it stays open, and a
-            // false result from ConvertFromSop is ignored.
+            // The stream is not wrapped in using. If ConvertFromSop throws, it stays open; a file
+            // that it cannot read to the end gives -1.
             sop_src = new FileStream(file, FileMode.Open, FileAccess.Read);
             sop_size = (int)sop_src.Length;
 
-            ConvertFromSop(sop_src);
+            bool ret = ConvertFromSop(sop_src);
 
             sop_src.Dispose();
+            if (ret == false)
+            {
+                return -1;
+            }
 
             ViewData.PlotData(0);
 
@@ -98,19 +102,19 @@ namespace LayoutDesignerSDK
             FileStream sop_dst;
 
             try{
-                // If Create fails, the code retries with Truncate. The result of ConvertToSop is
-                // ignored, so this method always returns true.
+                // If Create fails, the code retries with Truncate. The result is that of
+                // ConvertToSop.
                 sop_dst = new FileStream(file, FileMode.Create, FileAccess.Write);
 
             }catch{
                 sop_dst = new FileStream(file, FileMode.Truncate, FileAccess.Write);
             }
 
-            ConvertToSop(sop_dst);
+            bool ret = ConvertToSop(sop_dst);
 
             sop_dst.Dispose();
 
-            return true;
+            return ret;
         }
         
         /// <summary>
@@ -234,9 +238,8 @@ namespace LayoutDesignerSDK
             {
                 bw.Write(header.ObjectType);
 
-                // The name is written as ASCII but read back as UTF-8. The two agree only for
-                // ASCII names; other characters come back as '?'.
-                byte[] Array = System.Text.Encoding.ASCII.GetBytes(header.ObjectName);
+                // The name is written as UTF-8, as it is read back.
+                byte[] Array = System.Text.Encoding.UTF8.GetBytes(header.ObjectName);
                 i = Array.Length;
                 bw.Write(i);
                 bw.Write(Array);
@@ -1567,12 +1570,15 @@ namespace LayoutDesignerSDK
                         data.parameter[4] = br.ReadInt32();
                         data.parameter[5] = br.ReadInt32();
 
-                        // The name is read up to a NUL or 128 bytes. If 128 bytes pass with no
-                        // NUL, i ends at 128 and all 128 bytes are kept, while the remaining bytes
-                        // of that name stay in the stream.
-                        for (i = 0; i < tmp_name.Length; i++)
+                        // The name is read up to its NUL; the buffer grows past 128 bytes for a
+                        // longer name.
+                        for (i = 0; ; i++)
                         {
                             byte data2 = br.ReadByte();
+                            if (i == tmp_name.Length)
+                            {
+                                Array.Resize(ref tmp_name, i * 2);
+                            }
                             tmp_name[i] = data2;
                             if (data2 == '\0')
                             {
@@ -1600,7 +1606,7 @@ namespace LayoutDesignerSDK
         /// <summary>
         /// マクロファイル情報設定
         /// </summary>
-        private static bool StandaloneMacroSet(ArrayList[] sort_list, string[] text, string init, FileStream fs)
+        private static bool StandaloneMacroSet(ArrayList[] sort_list, string[] text, string init, Stream fs)
         {
             StructData._StdDocMacroDestList data;
             var bw = new BinaryWriter(fs);
@@ -1672,9 +1678,8 @@ namespace LayoutDesignerSDK
 
                         if (data.str != null && data.str != "")
                         {
-                            // Names are written as ASCII but read as UTF-8. Only ASCII text
-                            // survives the round trip.
-                            byte[] b = Encoding.ASCII.GetBytes(data.str);
+                            // Names are written as UTF-8, as they are read.
+                            byte[] b = Encoding.UTF8.GetBytes(data.str);
                             bw.Write(b);
                         }
                         // The NUL terminator is always written, so a null or empty name is stored
@@ -1714,8 +1719,13 @@ namespace LayoutDesignerSDK
         public static bool StandaloneMacroFileSave(string file, ArrayList[] sort_list, string[] text, string init)
         {
             FileStream fs = null;
-            bool retVal;
 
+            // The macro is written to memory first, so a failure leaves the file as it was.
+            MemoryStream ms = new MemoryStream();
+            if (!StandaloneMacroSet(sort_list, text, init, ms))
+            {
+                return false;
+            }
             try
             {
                 // The open mode is chosen by whether the file exists.
@@ -1733,13 +1743,11 @@ namespace LayoutDesignerSDK
                 return false;
             }
 
-            // The stream is not protected by try/finally, so if StandaloneMacroSet throws it stays
-            // open.
-            retVal = StandaloneMacroSet(sort_list, text, init, fs);
+            ms.WriteTo(fs);
 
             fs.Dispose();
 
-            return retVal;
+            return true;
 
         }
     }

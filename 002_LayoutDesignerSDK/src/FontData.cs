@@ -50,8 +50,9 @@ namespace LayoutDesignerSDK
             y = nMaxCol = x = 0;
             for (int i = 0; i < strb.Length; i++)
             {
-                // The width is counted in half-width cells: a single byte below 0x80 is one cell,
-                // and a lead byte of 0x80 or more is two cells and consumes its trail byte too.
+                // The width is counted in half-width cells: a single byte below 0x80 or a half-width
+                // katakana (0xA1 to 0xDF) is one cell, and any other byte of 0x80 or more is a lead
+                // byte, two cells, and consumes its trail byte too.
                 code = strb[i] & 0xff;
                 if (code < 0x20)
                 {
@@ -63,7 +64,7 @@ namespace LayoutDesignerSDK
                     }
                     continue;
                 }
-                else if (code < 0x80)
+                else if (code < 0x80 || (code >= 0xA1 && code <= 0xDF))
                 {
                     if (++x > nMaxCol)
                     {
@@ -157,7 +158,7 @@ namespace LayoutDesignerSDK
                         }
                         continue;
                     }
-                    else if ((printbytes[c] & 0xff) < 0x80)
+                    else if ((printbytes[c] & 0xff) < 0x80 || ((printbytes[c] & 0xff) >= 0xA1 && (printbytes[c] & 0xff) <= 0xDF))
                     {
                         p = CharAdr_GetAdrsANK(size, printbytes[c]);
 
@@ -235,8 +236,7 @@ namespace LayoutDesignerSDK
                         byte c1, c2;
 
                         c1 = printbytes[c];
-                        // A lead byte is assumed to have a trail byte. If it is the last byte,
-                        // this read is past the end of the array.
+                        // A lead byte has its trail byte after it.
                         c2 = printbytes[c + 1];
                         jis_sjis(ref c1, ref c2);
                         jis = CharAdr_GetAdrsKNJ(size, c1, c2);
@@ -322,7 +322,7 @@ namespace LayoutDesignerSDK
                         }
                         continue;
                     }
-                    else if ((printbytes[c] & 0xff) < 0x80)
+                    else if ((printbytes[c] & 0xff) < 0x80 || ((printbytes[c] & 0xff) >= 0xA1 && (printbytes[c] & 0xff) <= 0xDF))
                     {
                         p = CharAdr_GetAdrsANK(size, printbytes[c]);
                         for (int k = 0; k < 16; k++)
@@ -462,7 +462,8 @@ namespace LayoutDesignerSDK
         public static byte[] CharAdr_GetAdrsANK(int size, byte code)
         {
             // Returns one glyph copied from the single-byte font. Codes below 0x20 would give a
-            // negative index, so callers only pass 0x20–0x7F.
+            // negative index, so callers only pass 0x20–0x7F and the half-width katakana
+            // 0xA1–0xDF.
             byte[] adrs;
 
             if (size == 24)

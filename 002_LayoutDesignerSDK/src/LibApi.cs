@@ -3479,9 +3479,9 @@ namespace LayoutDesignerSDK
 					EditData2.MacroNameIssu(ref item);
 					// Kind 9 is the document macro.
 					int si = EditData2.ItemAdd(9u, item);
-					// In this branch success is reported even if ItemAdd returns no usable index;
+					// In this branch success is reported even if ItemAdd returns no index (-1);
 					// doc_macro is then left as it was.
-					if (si > 0)
+					if (si >= 0)
 					{
                         string get_item_name = "";
                         if (EditData2.get_item_name(si, ref get_item_name))
@@ -3829,11 +3829,19 @@ namespace LayoutDesignerSDK
             // The selection is passed on as text, for example 1 becomes "1".
             StandaloneModeMacro.comboBoxSelectNo_Text = select.ToString();
 
-            StandaloneModeMacro.buttonOK_Click();
-
-            // True is returned once sending has been started. The outcome of buttonOK_Click is not
-            // reflected in the result.
-            return true;
+            bool ret = false;
+            try
+            {
+                ret = StandaloneModeMacro.buttonOK_Click();
+            }
+            catch
+            {
+            }
+            if (ret == false)
+            {
+                ResultErrorCode = ERROR_CODE_STANDALONE_MACRO_REGIST;
+            }
+            return ret;
 		}
 
 		/// <summary>

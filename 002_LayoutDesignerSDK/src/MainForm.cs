@@ -474,7 +474,7 @@ namespace LayoutDesignerSDK
 			Portable.Text.Encoding sjis = Portable.Text.Encoding.GetEncoding("Shift_JIS");
 
 			const int INIT_SIZE = 6;
-			Byte[] cnative = new Byte[3072];
+			Byte[] cnative = new Byte[native_size + 6];
 			int printer = (int)GlobalData.HeaderInfo.Printer - 1;	//機種選択
 			int send_size = 0;
 			int x = 0;
@@ -524,7 +524,7 @@ namespace LayoutDesignerSDK
 			int byte_width = bit_width * (colum * 24);
 
 			Byte[] rawData = new Byte[byte_width];
-			Byte[] sendData = new Byte[byte_width+2048];
+			Byte[] sendData = new Byte[byte_width+2048+native_size];
 
 			
 			ViewData.GetBitmap (bitmap, bit_width, ref rawData);
@@ -624,11 +624,10 @@ namespace LayoutDesignerSDK
 
 			sendData [send_size++] = 0x00;
 
-			// The send result is not passed back, so this method returns true after any send that
-			// does not throw.
+			// False when the printer does not answer ready.
 			bool ret = TcpPrint (ipaddress, port, sendData, send_size);
 
-			return true;
+			return ret;
 		}
 	}
 	//-------------------------------------------

@@ -455,12 +455,13 @@ namespace LayoutDesignerSDK
             }
         }
 
-        public static void buttonOK_Click() // CmdOK
+        public static bool buttonOK_Click() // CmdOK
         {
             // Encodes the slot named by comboBoxSelectNo_Text and sends it to the printer as macro
-            // number slot+1. Each entry is written quant times as its hex code bytes, then its num
-            // parameter bytes, then any string bytes. The buffer is fixed at 2048 bytes, and m is
-            // the length sent.
+            // number slot+1, and returns whether the printer took it. Each entry is written quant
+            // times as its hex code bytes, then its num parameter bytes, then any string bytes.
+            // The buffer starts at 2048 bytes and grows to hold each entry, and m is the length
+            // sent.
             int i, j, k, m;
             byte[] databuf = new byte[2048];
             int num;
@@ -481,6 +482,7 @@ namespace LayoutDesignerSDK
                     // only under the same non-empty check, so a stale value is not written.
                     bbb = Encoding.ASCII.GetBytes(sort.str);
                 }
+                Array.Resize(ref databuf, Math.Max(databuf.Length, m + sort.quant * (str1.Length / 2 + 4 + sort.num + (sort.str ?? "").Length)));
                 for (k = 0; k < sort.quant; k++)
                 {
                     // The table code is a hex string read two characters at a time; for example
@@ -542,7 +544,7 @@ namespace LayoutDesignerSDK
                 }
             }
             // The macro number is 1-based, so slots 0..2 are sent as 1..3.
-            PrintData.SendStandaloneModeMacroToPrinter(ipaddress_str, port_no, num + 1, textBoxDisplayText, textBox_initial_value, databuf, m);
+            return PrintData.SendStandaloneModeMacroToPrinter(ipaddress_str, port_no, num + 1, textBoxDisplayText, textBox_initial_value, databuf, m);
         }
 
         //------------------------------------------------------------------------------
@@ -582,8 +584,8 @@ namespace LayoutDesignerSDK
         private static void buttonStartChg_Click(object sender, EventArgs e) // CmdMod
         {
             // Replaces the selected entry with the current field values and keeps its command and
-            // parameter count. Unlike the add path, the quantity here is parsed without a
-            // fallback, so bad text throws.
+            // parameter count. Unlike the add path, bad quantity text throws here; a count outside
+            // 1..256 falls back to 1 as there.
             int i;
             int sel = comboBoxSelectNo;
             string msg;
@@ -594,6 +596,10 @@ namespace LayoutDesignerSDK
                 int[] para = new int[6];
                 int index = listBoxLeft_SelectedIndex;
                 int num = int.Parse(textBox_quant);
+                if (num < 1 || num > 256)
+                {
+                    num = 1;
+                }
                 StructData._StdDocMacroDestList sort = (StructData._StdDocMacroDestList)sort_list[sel][index];
                 StructData._StdDocMacroDestList sort2 = new StructData._StdDocMacroDestList();
                 get_param(ref para);
@@ -653,6 +659,8 @@ namespace LayoutDesignerSDK
                 int index = listBoxLeft_SelectedIndex;
                 listBoxLeft.RemoveAt(index);
                 sort_list[sel].RemoveAt(index);
+                // As in a list box, nothing is selected once the selected line is gone.
+                listBoxLeft_SelectedIndex = -1;
             }
         }
 
@@ -734,6 +742,7 @@ namespace LayoutDesignerSDK
             ipaddress_str = "192.168.4.1";
             port_no = 9100;
             textBoxDisplayText = "";
+            listBoxRight.Clear();
             for (i = 0; i < GlobalData.StandaloneModeMacro.Length; i++)
             {
                 if (GlobalData.SelectLang == "ja-JP")

@@ -238,6 +238,14 @@ namespace LayoutDesignerSDK.Tests
 
             Assert.False(api.SetPTextData(ref item, rect, "A", 0, LibApi.PTEXT_FONTA, 0, 0, 0, 9, 1, 0));
             Assert.Equal(LibApi.ERROR_CODE_PTEXT_OBJECT_SET, api.ResultErrorCode);
+
+            // Half-width katakana are single bytes in Shift_JIS: 3 cells of 12 dots, drawn too.
+            item = "";
+            Assert.True(api.SetPTextData(ref item, new Rectangle(4, 40, 1, 1), "ｱｲｳ", LibApi.TEXT_SOURCE_TEXT, LibApi.PTEXT_FONTA,
+                0, 0, 0, LibApi.PTEXT_ZOOM_SIZE1, LibApi.PTEXT_ZOOM_SIZE1, LibApi.OBJECT_ANGLE0));
+            Assert.True(api.GetPTextData(item, ref rect, ref text, ref source, ref font, ref bold, ref italic, ref under, ref wide, ref high, ref angle));
+            Assert.Equal(new Rectangle(4, 40, 36, 28), rect);
+            Assert.True(api.PreviewSopFile(Sdk.Temp("katakana.png")));
         }
 
         [Fact]
@@ -330,6 +338,13 @@ namespace LayoutDesignerSDK.Tests
 
             string file = Sdk.Temp("foreign.sop");
             File.WriteAllBytes(file, new byte[200]);
+            Assert.False(api.LoadSopFile(file, ref size));
+            Assert.Equal(LibApi.ERROR_CODE_FILE_READ, api.ResultErrorCode);
+
+            // A layout file cut off inside its objects.
+            Sdk.AddText(api, "Cut");
+            Assert.True(api.SaveSopFile(file));
+            File.WriteAllBytes(file, File.ReadAllBytes(file)[..150]);
             Assert.False(api.LoadSopFile(file, ref size));
             Assert.Equal(LibApi.ERROR_CODE_FILE_READ, api.ResultErrorCode);
         }

@@ -276,6 +276,7 @@ namespace LayoutDesignerSDK.Tests
             LibApi api = Sdk.New();
             api.InitStandaloneMacro();
             Assert.True(api.SetStandaloneMacroData(0, Slot0));
+            Assert.True(api.SetStandaloneMacroData(1, new[] { "QR_CODE,4,2,0,0,0,0,Grüße " + new string('Q', 200) + ",,1", "FEED,1,0,0,0,0,0,,,1" }));
             Assert.True(api.SetStandaloneMacroData(2, new[] { "BATCH_PRINT,0,0,0,0,0,0,,,3" }));
             Assert.True(api.SetStandaloneMacroTitle(0, "First"));
             Assert.True(api.SetStandaloneMacroTitle(2, "Third"));
@@ -286,7 +287,7 @@ namespace LayoutDesignerSDK.Tests
             int size = 0;
             Assert.True(api.LoadStandaloneMacro(file, ref size));
             Assert.Equal(Slot0, MacroData(api, 0));
-            Assert.Empty(MacroData(api, 1));
+            Assert.Equal(new[] { "QR_CODE,4,2,0,0,0,0,Grüße " + new string('Q', 200) + ",,1", "FEED,1,0,0,0,0,0,,,1" }, MacroData(api, 1));
             Assert.Equal(new[] { "BATCH_PRINT,0,0,0,0,0,0,,,3" }, MacroData(api, 2));
             string title = "";
             Assert.True(api.GetStandaloneMacroTitle(2, ref title));
@@ -298,6 +299,9 @@ namespace LayoutDesignerSDK.Tests
             Assert.True(api.SetStandaloneMacroTitle(1, "A title too long"));
             Assert.False(api.SaveStandaloneMacro(file));
             Assert.Equal(LibApi.ERROR_CODE_STANDALONE_MACRO_SAVE, api.ResultErrorCode);
+            // The file saved before stays as it was.
+            Assert.True(api.LoadStandaloneMacro(file, ref size));
+            Assert.Equal(Slot0, MacroData(api, 0));
         }
 
         [Fact]
@@ -329,7 +333,36 @@ namespace LayoutDesignerSDK.Tests
                 Expect(sent, ref pos, 0x1C, 0x50, 0x01, 0x00);
                 Assert.Equal(sent.Length, pos);
             }
+            // Commands repeated 255 times take more than 2048 bytes.
+            Assert.True(api.SetStandaloneMacroData(0, new[] { "FEED,24,0,0,0,0,0,,,255", "FEED,24,0,0,0,0,0,,,255", "FEED,24,0,0,0,0,0,,,255" }));
+            using (var printer = new StandIn())
+            {
+                Assert.True(api.RegistStandaloneMacro("127.0.0.1", printer.Port, 0));
+                byte[] sent = printer.Received;
+                int pos = 5;
+                Rows(sent, ref pos);
+                Expect(sent, ref pos, 0x1C, 0x52, 0x00, 0x1C, 0x3A, 1, 3, 1, 2, (765 * 3 + 6) & 0xFF, (765 * 3 + 6) >> 8, 0x1C, 0x4F, 0x00);
+                Expect(sent, ref pos, Enumerable.Repeat(new byte[] { 0x1B, 0x4A, 24 }, 765).SelectMany(b => b).ToArray());
+            }
             Assert.False(api.RegistStandaloneMacro("127.0.0.1", 9100, 3));
+            Assert.Equal(LibApi.ERROR_CODE_STANDALONE_MACRO_REGIST, api.ResultErrorCode);
+
+            // A busy printer, then none on that port.
+            var busy = new TcpListener(IPAddress.Loopback, 0);
+            busy.Start();
+            int port = ((IPEndPoint)busy.LocalEndpoint).Port;
+            Task.Run(() =>
+            {
+                using (TcpClient client = busy.AcceptTcpClient())
+                {
+                    client.GetStream().ReadExactly(new byte[2]);
+                    client.GetStream().WriteByte(1);
+                }
+            });
+            Assert.False(api.RegistStandaloneMacro("127.0.0.1", port, 0));
+            Assert.Equal(LibApi.ERROR_CODE_STANDALONE_MACRO_REGIST, api.ResultErrorCode);
+            busy.Stop();
+            Assert.False(api.RegistStandaloneMacro("127.0.0.1", port, 0));
             Assert.Equal(LibApi.ERROR_CODE_STANDALONE_MACRO_REGIST, api.ResultErrorCode);
         }
     }
