@@ -85,20 +85,20 @@ namespace LayoutDesignerSDK
                 {
                     run++;
                 }
-                if (run > 1)
+                if (run > 2)
                 {
                     send[size++] = (byte)(257 - run);
                     send[size++] = block[i];
                     i += run;
                     continue;
                 }
-                // 次の繰り返しが始まるまでをそのまま送る
+                // 次の3回以上の繰り返しが始まるまでをそのまま送る
                 int start = i;
                 do
                 {
                     i++;
                 }
-                while (i < block.Length && i - start < 128 && !(i + 1 < block.Length && block[i] == block[i + 1]));
+                while (i < block.Length && i - start < 128 && !(i + 2 < block.Length && block[i] == block[i + 1] && block[i] == block[i + 2]));
                 send[size++] = (byte)(i - start - 1);
                 Array.Copy(block, start, send, size, i - start);
                 size += i - start;

@@ -954,8 +954,8 @@ namespace LayoutDesignerSDK
 			else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(item, ref edit_object);
-                om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
+                if (EditData2.get_item_object(item, ref edit_object))
+                    om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.LineInfo.compo_name = item;
             GlobalData.LineInfo.compo_angle = angle;
@@ -1087,8 +1087,8 @@ namespace LayoutDesignerSDK
         	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(item, ref edit_object);
-                om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
+                if (EditData2.get_item_object(item, ref edit_object))
+                    om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.RectInfo.compo_name = item;
             GlobalData.RectInfo.compo_angle = angle;
@@ -1206,8 +1206,8 @@ namespace LayoutDesignerSDK
         	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(item, ref edit_object);
-                om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
+                if (EditData2.get_item_object(item, ref edit_object))
+                    om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.FillInfo.compo_name = item;
             GlobalData.FillInfo.compo_angle = angle;
@@ -1371,8 +1371,8 @@ namespace LayoutDesignerSDK
 			{
 				//chg image.
                 object edit_object = new object();
-                EditData2.get_item_object(item, ref edit_object);
-                om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
+                if (EditData2.get_item_object(item, ref edit_object))
+                    om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.ImageInfo.compo_name = item;
 
@@ -1953,8 +1953,8 @@ namespace LayoutDesignerSDK
 	       	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(item, ref edit_object);
-                om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
+                if (EditData2.get_item_object(item, ref edit_object))
+                    om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.BarcodeInfo.compo_name = item;
 
@@ -2338,8 +2338,8 @@ namespace LayoutDesignerSDK
 	       	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(item, ref edit_object);
-                om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
+                if (EditData2.get_item_object(item, ref edit_object))
+                    om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.BarcodeInfo.compo_name = item;
 
@@ -2699,8 +2699,8 @@ namespace LayoutDesignerSDK
 	       	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(item, ref edit_object);
-                om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
+                if (EditData2.get_item_object(item, ref edit_object))
+                    om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.TextInfo.compo_name = item;
 			GlobalData.TextInfo.compo_angle = angle;
@@ -2994,8 +2994,8 @@ namespace LayoutDesignerSDK
 	       	else
 			{
                 object edit_object = new object();
-                EditData2.get_item_object(item, ref edit_object);
-                om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
+                if (EditData2.get_item_object(item, ref edit_object))
+                    om = (int)((StructData.SOP_OBJECT_HEADER)((StructData.StorageObjectItem)edit_object).header_data).ObjectAngle;
 			}
 			GlobalData.TextInfo.compo_name = item;
 			GlobalData.TextInfo.compo_angle = angle;
@@ -3706,9 +3706,16 @@ namespace LayoutDesignerSDK
 						return ret;
 					}
 
-					// Entries are appended one at a time. A rejection part-way through keeps every
-					// entry already added to the selected macro.
+					// Entries are appended one at a time. A rejection part-way through, or an entry
+					// past the 30 a macro holds, keeps every entry already added to the selected macro.
+					int count = StandaloneModeMacro.sort_list[macro_select].Count;
 					StandaloneModeMacro.edit_add(macro_select, src, par, op);
+					if (StandaloneModeMacro.sort_list[macro_select].Count == count)
+					{
+						ResultErrorCode = ERROR_CODE_STANDALONE_MACRO_SET;
+						ret = false;
+						return ret;
+					}
 				}
 			}
 			catch

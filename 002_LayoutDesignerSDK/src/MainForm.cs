@@ -263,7 +263,7 @@ namespace LayoutDesignerSDK
 			byte_width = bit_width * (colum * 24);
 
 			Byte[] rawData = new Byte[byte_width];
-			Byte[] sendData = new Byte[byte_width+2048];
+			Byte[] sendData = new Byte[byte_width+2048+big_size];
 
 			
 			ViewData.GetBitmap (bitmap, bit_width, ref rawData);
@@ -706,11 +706,10 @@ namespace LayoutDesignerSDK
 						print_serial = count_init;
 					}
 				} else {					//DOWN
-					// When counting down, count_max acts as the lower limit. The subtraction is
-					// unsigned, so going below zero wraps to a very large value, which is above
-					// any limit and is not reset.
+					// When counting down, count_max acts as the lower limit. The values are compared
+					// as int, so going below zero is below the limit too.
 					print_serial = print_serial - counter;
-					if (print_serial < count_max) {
+					if ((int)print_serial < (int)count_max) {
 						print_serial = count_init;
 					}
 				}

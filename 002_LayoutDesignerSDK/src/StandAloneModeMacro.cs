@@ -79,8 +79,7 @@ namespace LayoutDesignerSDK
         {
             // Appends one command to slot sel with up to six byte parameters and a repeat count.
             // Only the first num parameters, as given by the command table, appear in the display
-            // text, but all six are stored. The length check passes at 30 entries as well, so a
-            // slot can reach 31 commands.
+            // text, but all six are stored. A slot holds at most 30 commands.
             int i;
             int cmd_no;
             int num;
@@ -90,9 +89,9 @@ namespace LayoutDesignerSDK
             num = GlobalData.StandaloneModeMacro[cmd_no].num;
             msg = GlobalData.StandaloneModeMacro[cmd_no].command;
 
-            // Nothing is added once the slot holds more than 30 entries; the call is then silently
+            // Nothing is added once the slot holds 30 entries; the call is then silently
             // ignored.
-            if (sort_list[sel].Count <= 30)
+            if (sort_list[sel].Count < 30)
             {
                 for (i = 0; i < 6; i++)
                 {

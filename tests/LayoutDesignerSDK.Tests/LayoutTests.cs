@@ -213,6 +213,15 @@ namespace LayoutDesignerSDK.Tests
             EditData2.TextSerialUpdate();
             Assert.Equal("0010", Sdk.StoredText(item));
 
+            // Counting down below the lower limit starts again at the initial value too.
+            Assert.True(api.SetSerialNumber(LibApi.OBJECT_TYPE_TEXT, LibApi.SERIAL_TYPE_DECIMAL, LibApi.SERIAL_NUMBER_DEC, 1, 1, "0", 1, 0));
+            string down = Sdk.AddText(api, "", LibApi.TEXT_SOURCE_SERIAL);
+            Assert.True(api.InitSerial());
+            EditData2.TextSerialUpdate();
+            Assert.Equal("0", Sdk.StoredText(down));
+            EditData2.TextSerialUpdate();
+            Assert.Equal("1", Sdk.StoredText(down));
+
             Assert.False(api.SetSerialNumber(2, LibApi.SERIAL_TYPE_DECIMAL, LibApi.SERIAL_NUMBER_INC, 1, 1, "", 0, 0));
             Assert.Equal(LibApi.ERROR_CODE_SERIAL_SET, api.ResultErrorCode);
             Assert.False(api.SetSerialNumber(LibApi.OBJECT_TYPE_TEXT, LibApi.SERIAL_TYPE_DECIMAL, 2, 1, 1, "", 0, 0));
@@ -282,6 +291,10 @@ namespace LayoutDesignerSDK.Tests
 
             Assert.False(api.DelObjectData("TEXT9"));
             Assert.Equal(LibApi.ERROR_CODE_OBJECT_DATA_DEL, api.ResultErrorCode);
+            // A name that no object has is not changed either.
+            string line = "LINE1";
+            Assert.False(api.SetLineData(ref line, new Point(0, 0), new Point(5, 5), LibApi.LINE_WIDTH_1DOT, LibApi.LINE_TYPE_SOLID, LibApi.OBJECT_ANGLE0));
+            Assert.Equal(LibApi.ERROR_CODE_LINE_OBJECT_SET, api.ResultErrorCode);
         }
 
         [Fact]

@@ -188,6 +188,37 @@ namespace LayoutDesignerSDK.Tests
         }
 
         [Fact]
+        public void CompressedStripesAndMuchPrinterTextFitTheJob()
+        {
+            using (Ini("image-print=1\ncompress-print=1\n"))
+            {
+                LibApi api = Sdk.New();
+                Assert.True(api.NewSopFile(LibApi.PRINTER_SK1_21, 384, 1200, 0, 0));
+                string item;
+                for (int x = 16; x < 384; x += 24)
+                {
+                    item = "";
+                    Assert.True(api.SetFillData(ref item, new Rectangle(x, 0, 8, 1200), LibApi.FILL_COLOR_BLACK, 0));
+                }
+                for (int y = 0; y < 1120; y += 28)
+                {
+                    item = "";
+                    Assert.True(api.SetPTextData(ref item, new Rectangle(0, y, 1, 1), new string('A', 30), LibApi.TEXT_SOURCE_TEXT, LibApi.PTEXT_FONTA, 0, 0, 0, 1, 1, 0));
+                }
+                using (var printer = new StandIn())
+                {
+                    Assert.True(api.WLANPrintSopFile("127.0.0.1", printer.Port, 1));
+                    byte[] sent = printer.Received;
+                    int pos = 15;
+                    List<byte[]> rows = Rows(sent, ref pos);
+                    Assert.Equal(1200, rows.Count);
+                    byte[] stripes = Enumerable.Repeat(new byte[] { 0, 0, 0xFF }, 16).SelectMany(b => b).ToArray();
+                    Assert.All(rows, row => Assert.Equal(stripes, row));
+                }
+            }
+        }
+
+        [Fact]
         public void ImagePrintOffSendsNoRaster()
         {
             using (Ini("image-print=0\n"))
@@ -266,6 +297,11 @@ namespace LayoutDesignerSDK.Tests
             Assert.Equal(LibApi.ERROR_CODE_STANDALONE_MACRO_SET, api.ResultErrorCode);
             Assert.False(api.SetStandaloneMacroData(1, new[] { "JUMP,0,0,0,0,0,0,,,1" }));
             Assert.False(api.SetStandaloneMacroData(3, Slot0));
+            // A macro holds 30 commands.
+            Assert.False(api.SetStandaloneMacroData(2, Enumerable.Repeat("FEED,1,0,0,0,0,0,,,1", 31).ToArray()));
+            int count = 0;
+            Assert.True(api.GetStandaloneMacroCount(2, ref count));
+            Assert.Equal(30, count);
             Assert.False(api.SetStandaloneMacroTitle(3, "x"));
             Assert.Empty(MacroData(api, 1));
         }
