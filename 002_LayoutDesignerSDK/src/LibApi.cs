@@ -3707,7 +3707,8 @@ namespace LayoutDesignerSDK
 					}
 
 					// Entries are appended one at a time. A rejection part-way through, or an entry
-					// past the 30 a macro holds, keeps every entry already added to the selected macro.
+					// past the 30 that a macro holds, keeps every entry already added to the
+					// selected macro.
 					int count = StandaloneModeMacro.sort_list[macro_select].Count;
 					StandaloneModeMacro.edit_add(macro_select, src, par, op);
 					if (StandaloneModeMacro.sort_list[macro_select].Count == count)
@@ -3840,11 +3841,12 @@ namespace LayoutDesignerSDK
             try
             {
                 ret = StandaloneModeMacro.buttonOK_Click();
+                if (ret == false)
+                {
+                    ResultErrorCode = ERROR_CODE_STANDALONE_MACRO_REGIST;
+                }
             }
             catch
-            {
-            }
-            if (ret == false)
             {
                 ResultErrorCode = ERROR_CODE_STANDALONE_MACRO_REGIST;
             }
