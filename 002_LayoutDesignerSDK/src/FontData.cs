@@ -14,6 +14,15 @@ namespace LayoutDesignerSDK
 			0x40, 0x5b, 0x5c, 0x5d, 0x5e, 0x5f, 0x60, 0x7b, 0x7c, 0x7d, 0x00 };
 
         /// <summary>
+        /// A Shift_JIS byte that is a character by itself: below 0x80, or a half-width katakana
+        /// (0xA1 to 0xDF). Any other byte of 0x80 or more leads a two-byte character.
+        /// </summary>
+        static bool SingleByte(int code)
+        {
+            return code < 0x80 || (code >= 0xA1 && code <= 0xDF);
+        }
+
+        /// <summary>
         /// プリンタで印刷する文字列のドット数を取得する
         /// </summary>
         public static bool GetPrinterStringBitmapSize(int size, int w_zoom, int h_zoom, string str, ref int bitmap_width, ref int bitmap_height, bool bold, bool italic, bool under)
@@ -64,7 +73,7 @@ namespace LayoutDesignerSDK
                     }
                     continue;
                 }
-                else if (code < 0x80 || (code >= 0xA1 && code <= 0xDF))
+                else if (SingleByte(code))
                 {
                     if (++x > nMaxCol)
                     {
@@ -158,7 +167,7 @@ namespace LayoutDesignerSDK
                         }
                         continue;
                     }
-                    else if ((printbytes[c] & 0xff) < 0x80 || ((printbytes[c] & 0xff) >= 0xA1 && (printbytes[c] & 0xff) <= 0xDF))
+                    else if (SingleByte(printbytes[c] & 0xff))
                     {
                         p = CharAdr_GetAdrsANK(size, printbytes[c]);
 
@@ -322,7 +331,7 @@ namespace LayoutDesignerSDK
                         }
                         continue;
                     }
-                    else if ((printbytes[c] & 0xff) < 0x80 || ((printbytes[c] & 0xff) >= 0xA1 && (printbytes[c] & 0xff) <= 0xDF))
+                    else if (SingleByte(printbytes[c] & 0xff))
                     {
                         p = CharAdr_GetAdrsANK(size, printbytes[c]);
                         for (int k = 0; k < 16; k++)
