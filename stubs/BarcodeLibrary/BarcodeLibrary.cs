@@ -1,5 +1,5 @@
 // Stand-in for the native barcode library and the class its binding definition
-// (001_BarcodeLibrary) generates: the static members the project calls. The symbols are encoded by
+// (BarcodeLibrary/) generates: the static members the project calls. The symbols are encoded by
 // ZXing.Net, Micro QR by QRCoder; DrawMaxiCode and DrawMicroPdf417 are plain stand-ins (no served
 // package encodes those symbologies) that return a blank white image of the symbol's nominal size.
 using System;
