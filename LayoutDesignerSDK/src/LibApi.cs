@@ -491,8 +491,8 @@ namespace LayoutDesignerSDK
 
 			try
 			{
-                sdk_ver = "1.01.00";
-                eng_ver = "1.03.00";
+                sdk_ver = DefineData.SDK_VERSION_NUMBER;
+                eng_ver = DefineData.VERSION_NUMBER;
 
 				ret = true;
 			}
@@ -974,11 +974,10 @@ namespace LayoutDesignerSDK
 
 			if (add)
 			{
-				// ItemAdd and ObjectNameCheck return the object's index, and -1 means failure. The
-				// numeric argument selects the object kind, here 5 for a line.
-				si = EditData2.ItemAdd(5u, item);
+				// ItemAdd and ObjectNameCheck return the object's index, and -1 means failure.
+				si = EditData2.ItemAdd(DefineData.OBJECT_TYPE_LINE, item);
 			}
-			else if (EditData2.ItemChg(5u, item))
+			else if (EditData2.ItemChg(DefineData.OBJECT_TYPE_LINE, item))
 			{
 				si = EditData2.ObjectNameCheck(item);
 			}
@@ -1103,10 +1102,9 @@ namespace LayoutDesignerSDK
 
 			if (add)
 			{
-				// Kind 3 is a rectangle, matching SOP_OBJECT_RECTANGLE as read in GetRectData.
-				si = EditData2.ItemAdd(3u, item);
+				si = EditData2.ItemAdd(DefineData.OBJECT_TYPE_RECT, item);
 			}
-            else if (EditData2.ItemChg(3u, item))
+            else if (EditData2.ItemChg(DefineData.OBJECT_TYPE_RECT, item))
 			{
 				si = EditData2.ObjectNameCheck(item);
 			}
@@ -1219,10 +1217,9 @@ namespace LayoutDesignerSDK
 
 			if (add)
 			{
-				// Kind 4 is a fill.
-				si = EditData2.ItemAdd(4u, item);
+				si = EditData2.ItemAdd(DefineData.OBJECT_TYPE_FILL, item);
 			}
-            else if (EditData2.ItemChg(4u, item))
+            else if (EditData2.ItemChg(DefineData.OBJECT_TYPE_FILL, item))
 			{
 				si = EditData2.ObjectNameCheck(item);
 			}
@@ -1439,10 +1436,9 @@ namespace LayoutDesignerSDK
 			//image add/chg.
 			if (add)
 			{
-				// Kind 6 is an image.
-				si = EditData2.ItemAdd(6u, item);
+				si = EditData2.ItemAdd(DefineData.OBJECT_TYPE_IMAGE, item);
 			}
-			else if (EditData2.ItemChg(6u, item))
+			else if (EditData2.ItemChg(DefineData.OBJECT_TYPE_IMAGE, item))
 			{
 				si = EditData2.ObjectNameCheck(item);
 			}
@@ -1480,8 +1476,6 @@ namespace LayoutDesignerSDK
                                     int CounterMax)
 		{
 			bool ret = false;
-
-			ResultErrorCode = ERROR_CODE_OK;			
 
 			ResultErrorCode = ERROR_CODE_OK;
 
@@ -1705,8 +1699,7 @@ namespace LayoutDesignerSDK
 				}
 				else
 				{
-                    int type = (int)GlobalData.DateStyleConv[FormatType];
-                    GlobalData.TextInfo.date_time_type = (uint)type;
+                    GlobalData.TextInfo.date_time_type = GlobalData.DateStyleConv[FormatType];
 				}
 
                 // For dates the amount is stored in date_time_offset1 and the unit (day, month or
@@ -1737,8 +1730,7 @@ namespace LayoutDesignerSDK
 				}
 				else
 				{
-                    int type = (int)GlobalData.TimeStyleConv[FormatType];
-                    GlobalData.TextInfo.date_time_type = (uint)type;
+                    GlobalData.TextInfo.date_time_type = GlobalData.TimeStyleConv[FormatType];
 				}
 
                 // Time offsets are stored as given, with no range check.
@@ -1992,9 +1984,9 @@ namespace LayoutDesignerSDK
 			height = rect.Height; // barcode height range.
 			// The barcode library takes heights of at most 255, so taller rectangles are drawn 255
 			// high.
-			if (height > 255)
+			if (height > DefineData.BARCODE_HEIGHT_MAX)
 			{
-				height = 255;
+				height = DefineData.BARCODE_HEIGHT_MAX;
 			}
 			BarcodeLibrary.BarcodeLibrary.SetBarcodeHeight(height);
 
@@ -2071,10 +2063,9 @@ namespace LayoutDesignerSDK
 			//barcode add/chg.
 			if (add)
 			{
-				// Kind 7 is a 1D barcode.
-				si = EditData2.ItemAdd(7u, item);
+				si = EditData2.ItemAdd(DefineData.OBJECT_TYPE_BAR1, item);
 			}
-            else if (EditData2.ItemChg(7u, item))
+            else if (EditData2.ItemChg(DefineData.OBJECT_TYPE_BAR1, item))
 			{
 				si = EditData2.ObjectNameCheck(item);
 			}
@@ -2402,9 +2393,9 @@ namespace LayoutDesignerSDK
 			}
 			height = rect.Height; // barcode height range.
 			// Same 255 cap on height as for 1D barcodes.
-			if (height > 255)
+			if (height > DefineData.BARCODE_HEIGHT_MAX)
 			{
-				height = 255;
+				height = DefineData.BARCODE_HEIGHT_MAX;
 			}
 			BarcodeLibrary.BarcodeLibrary.SetBarcodeHeight(height);
 
@@ -2467,10 +2458,9 @@ namespace LayoutDesignerSDK
 			//barcode add/chg.
 			if (add)
 			{
-				// Kind 8 is a 2D barcode.
-				si = EditData2.ItemAdd(8u, item);
+				si = EditData2.ItemAdd(DefineData.OBJECT_TYPE_BAR2, item);
 			}
-            else if (EditData2.ItemChg(8u, item))
+            else if (EditData2.ItemChg(DefineData.OBJECT_TYPE_BAR2, item))
 			{
 				si = EditData2.ObjectNameCheck(item);
 			}
@@ -2790,10 +2780,9 @@ namespace LayoutDesignerSDK
 			//text add/chg.
 			if (add)
 			{
-				// Kind 1 is a text object.
-				si = EditData2.ItemAdd(1u, item);
+				si = EditData2.ItemAdd(DefineData.OBJECT_TYPE_TEXT, item);
 			}
-            else if (EditData2.ItemChg(1u, item))
+            else if (EditData2.ItemChg(DefineData.OBJECT_TYPE_TEXT, item))
 			{
 				si = EditData2.ObjectNameCheck(item);
 			}
@@ -3052,14 +3041,14 @@ namespace LayoutDesignerSDK
 			// The base glyph height is 24 px for font A and 16 px for font B. The width and height
 			// zoom factors are applied by GetPrinterStringBitmapSize.
 			if(GlobalData.TextInfo.printer_font_type == (uint)PTEXT_FONTA){
-				po_pxsize = 24;
+				po_pxsize = DefineData.EDIT_PRINTER_FONTA_REAL_SIZE;
 			}
 			else{
-				po_pxsize = 16;
+				po_pxsize = DefineData.EDIT_PRINTER_FONTB_REAL_SIZE;
 			}
 
 			bool BoldSetting = false;
-			bool ItaricSetting = false;
+			bool ItalicSetting = false;
 			bool UnderLineSetting = false;
 			if (GlobalData.TextInfo.printer_font_bold == 1)
 			{
@@ -3067,7 +3056,7 @@ namespace LayoutDesignerSDK
 			}
 			if (GlobalData.TextInfo.printer_font_italic == 1)
 			{
-				ItaricSetting = true;
+				ItalicSetting = true;
 			}
 			if (GlobalData.TextInfo.printer_font_underline == 1)
 			{
@@ -3083,7 +3072,7 @@ namespace LayoutDesignerSDK
 					ref po_width, 
 					ref po_height,
 					BoldSetting,
-					ItaricSetting,
+					ItalicSetting,
 					UnderLineSetting);
 			if (om == OBJECT_ANGLE0 || om == OBJECT_ANGLE180)
 			{
@@ -3110,10 +3099,9 @@ namespace LayoutDesignerSDK
 			//text add/chg.
 			if (add)
 			{
-                // Kind 2 is a printer-font text object.
-                si = EditData2.ItemAdd(2u, item);
+                si = EditData2.ItemAdd(DefineData.OBJECT_TYPE_PTEXT, item);
 			}
-            else if (EditData2.ItemChg(2u, item))
+            else if (EditData2.ItemChg(DefineData.OBJECT_TYPE_PTEXT, item))
 			{
 				si = EditData2.ObjectNameCheck(item);
 			}
@@ -3477,8 +3465,7 @@ namespace LayoutDesignerSDK
 				{
 					//add.
 					EditData2.MacroNameIssu(ref item);
-					// Kind 9 is the document macro.
-					int si = EditData2.ItemAdd(9u, item);
+					int si = EditData2.ItemAdd(DefineData.OBJECT_TYPE_MACRO, item);
 					// In this branch success is reported even if ItemAdd returns no index (-1);
 					// doc_macro is then left as it was.
 					if (si >= 0)
@@ -3499,7 +3486,7 @@ namespace LayoutDesignerSDK
 				{
 					//chg.
 					item = GlobalData.EditInfo.doc_macro;
-					ret = EditData2.ItemChg(9u, item);
+					ret = EditData2.ItemChg(DefineData.OBJECT_TYPE_MACRO, item);
 					if( ret == false )
 					{
 						ResultErrorCode = ERROR_CODE_MACRO_OBJECT_SET;
@@ -3588,12 +3575,12 @@ namespace LayoutDesignerSDK
 					// Index 15 in STAND_MACRO_CMD is QR_CODE and index 20 is STRVAL_SET. Only
 					// these two carry string data; every other command emits empty QR and variable
 					// fields.
-					if (docList.src == 15)
+					if (docList.src == StandaloneModeMacro.QR_CMD)
 					{
 						qr_data = docList.str;
 						vr_data = "";
 					}
-					else if(docList.src == 20)
+					else if(docList.src == StandaloneModeMacro.STRVAL_CMD)
 					{
 						vr_data = docList.str;
 						qr_data = "";
@@ -3772,7 +3759,7 @@ namespace LayoutDesignerSDK
 			// macro_select is used as an index here without a range check. Counts outside 0..30
 			// are reported as 0 together with an error.
 			count = StandaloneModeMacro.sort_list[macro_select].Count;
-			if (count > 30 || count < 0)
+			if (count > DefineData.STANDARD_MODE_MAX_REGIST || count < 0)
 			{
 				count = 0;
 				ResultErrorCode = ERROR_CODE_STANDALONE_MACRO_GET;
