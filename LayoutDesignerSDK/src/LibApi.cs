@@ -3175,16 +3175,16 @@ namespace LayoutDesignerSDK
                         doc_cmd_start = (StructData.DocMacro)list[(int)onum];
                         int src = (int)doc_cmd_start.CommandId;
                         int para = 0;
-                        int page;
+                        int param_num;
                         if (PrintData.isDATECS() == true)
                         {
-                            page = (int)GlobalData.PageStart_SYBEDOR[src].num;
+                            param_num = GlobalData.PageStart_SYBEDOR[src].num;
                         }
                         else
                         {
-                            page = (int)GlobalData.PageStart_VELNERIX[src].num;
+                            param_num = GlobalData.PageStart_VELNERIX[src].num;
                         }
-                        if (page > 0)
+                        if (param_num > 0)
                         {
                             int DocCmdOffset = doc_cmd_start.Command.Length;
                             // The parameter is read back from the last two characters of the
@@ -3217,16 +3217,16 @@ namespace LayoutDesignerSDK
                         doc_cmd_end = (StructData.DocMacro)list2[(int)onum];
                         int src = (int)doc_cmd_end.CommandId;
                         int para = 0;
-                        int page;
+                        int param_num;
                         if (PrintData.isDATECS() == true)
                         {
-                            page = (int)GlobalData.PageEnd_SYBEDOR[src].num;
+                            param_num = GlobalData.PageEnd_SYBEDOR[src].num;
                         }
                         else
                         {
-                            page = (int)GlobalData.PageEnd_VELNERIX[src].num;
+                            param_num = GlobalData.PageEnd_VELNERIX[src].num;
                         }
-                        if (page > 0)
+                        if (param_num > 0)
                         {
                             int DocCmdOffset = doc_cmd_end.Command.Length;
                             para = int.Parse(doc_cmd_end.Command.Substring(DocCmdOffset - 2, 2), System.Globalization.NumberStyles.HexNumber);
@@ -3290,7 +3290,7 @@ namespace LayoutDesignerSDK
                 for (i = 0; i < start_cmd.Length; i++)
                 {
                     int src = -1;
-                    int page;
+                    int param_num;
                     int par = 0;
                     int num = 0;
                     int len = 0;
@@ -3336,15 +3336,15 @@ namespace LayoutDesignerSDK
                     // Command settings.
                     if (PrintData.isDATECS() == true)
                     {
-                        page = (int)GlobalData.PageStart_SYBEDOR[src].num; // Number of parameters Command.
+                        param_num = GlobalData.PageStart_SYBEDOR[src].num; // Number of parameters Command.
                     }
                     else
                     {
-                        page = (int)GlobalData.PageStart_VELNERIX[src].num; // Number of parameters Command.
+                        param_num = GlobalData.PageStart_VELNERIX[src].num; // Number of parameters Command.
                     }
                     doc_list = new StructData._DocMacroDestList(
                         src,
-                        page,
+                        param_num,
                         par,
                         num,
                         len,
@@ -3382,7 +3382,7 @@ namespace LayoutDesignerSDK
                 for (i = 0; i < end_cmd.Length; i++)
                 {
                     int src = -1;
-                    int page;
+                    int param_num;
                     int par = 0;
                     int num = 0;
                     int len = 0;
@@ -3422,15 +3422,15 @@ namespace LayoutDesignerSDK
                     // Command settings.
                     if (PrintData.isDATECS() == true)
                     {
-                        page = (int)GlobalData.PageEnd_SYBEDOR[src].num; // Number of parameters Command.
+                        param_num = GlobalData.PageEnd_SYBEDOR[src].num; // Number of parameters Command.
                     }
                     else
                     {
-                        page = (int)GlobalData.PageEnd_VELNERIX[src].num; // Number of parameters Command.
+                        param_num = GlobalData.PageEnd_VELNERIX[src].num; // Number of parameters Command.
                     }
                     doc_list = new StructData._DocMacroDestList(
                         src,
-                        page,
+                        param_num,
                         par,
                         num,
                         len,

@@ -236,10 +236,10 @@ namespace LayoutDesignerSDK
             public int num;
             public int[] parameter;
 
-            public _DocMacroDestList(int src, int page, int par, int num, int len, int index, int quant, int para)
+            public _DocMacroDestList(int src, int param_num, int par, int num, int len, int index, int quant, int para)
             {
                 this.src = src;
-                this.num = page;
+                this.num = param_num;
                 this.parameter = new int[] { par };
             }
         }
