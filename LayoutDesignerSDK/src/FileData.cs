@@ -817,7 +817,7 @@ namespace LayoutDesignerSDK
                 byte[] Array;
                 int i, j;
                 StructData.DocMacro doc_macro;
-                ArrayList s_cmd = (ArrayList)macro.StartCommand;
+                ArrayList s_cmd = macro.StartCommand;
 
                 // The loop runs to the stored count, not to the list length. A list shorter than
                 // StartCommandNumber throws, and that is reported as false.
@@ -836,7 +836,7 @@ namespace LayoutDesignerSDK
                 bw.Write(macro.EndCommandNumber);
 
                 StructData.DocMacro doc_macro2;
-                ArrayList e_cmd = (ArrayList)macro.EndCommand;
+                ArrayList e_cmd = macro.EndCommand;
 
                 for (i = 0; i < macro.EndCommandNumber; i++)
                 {
@@ -875,7 +875,7 @@ namespace LayoutDesignerSDK
                 for (int j = 0; j < count; j++)
                 {
                     int len = br.ReadInt32();
-                    buf = br.ReadBytes((int)len);
+                    buf = br.ReadBytes(len);
                     str = Encoding.ASCII.GetString(buf);
                     GlobalData.MouseMaskList.Add(str);
                 }
@@ -928,7 +928,7 @@ namespace LayoutDesignerSDK
                 for (int j = 0; j < count; j++)
                 {
                     int len = br.ReadInt32();
-                    buf = br.ReadBytes((int)len);
+                    buf = br.ReadBytes(len);
                     str = Encoding.ASCII.GetString(buf);
                     GlobalData.ViewMaskList.Add(str);
                 }
@@ -1023,7 +1023,7 @@ namespace LayoutDesignerSDK
                 }
 
                 op = (int)object_header.OperationType & 0xffff;
-                if (op == 4 || op == 5 || op == 6 || op == 7)
+                if (op == DefineData.OPERATION_MSET || op == DefineData.OPERATION_MMOD || op == DefineData.OPERATION_MMOV || op == DefineData.OPERATION_MDEL)
                 {
                     // Only operation types 4 to 7 carry an ID in the upper 16 bits; the lower 16
                     // bits are the operation kind. For example 0x00030005 gives op 5 and unique_no
@@ -1032,7 +1032,7 @@ namespace LayoutDesignerSDK
                     unique_no = (int)object_header.OperationType >> 16 & 0xffff;// 図形オブジェクトのオペレーション種別を上位16bitマスクしユニークIDを取得
                 }
 
-                if (object_header.ObjectType == 0)
+                if (object_header.ObjectType == DefineData.OBJECT_TYPE_NONE)
                 {
                     StorageObj.type = object_header.ObjectType;
                     StorageObj.name = object_header.ObjectName;
@@ -1041,7 +1041,7 @@ namespace LayoutDesignerSDK
 
                     GlobalData.ObjectAllList.Add(StorageObj);
                 }
-                else if (object_header.ObjectType == 1)
+                else if (object_header.ObjectType == DefineData.OBJECT_TYPE_TEXT)
                 {
                     if (!ObjectTextGet(ref text, fs))
                     {
@@ -1087,7 +1087,7 @@ namespace LayoutDesignerSDK
 
                     GlobalData.ObjectAllList.Add(StorageObj);
                 }
-                else if (object_header.ObjectType == 2)
+                else if (object_header.ObjectType == DefineData.OBJECT_TYPE_PTEXT)
                 {
                     if (!ObjectPrinterTextGet(ref print_text, fs))
                     {
@@ -1130,7 +1130,7 @@ namespace LayoutDesignerSDK
 
                     GlobalData.ObjectAllList.Add(StorageObj);
                 }
-                else if (object_header.ObjectType == 3)
+                else if (object_header.ObjectType == DefineData.OBJECT_TYPE_RECT)
                 {
                     if (!ObjectRectangleGet(ref rect, fs))
                     {
@@ -1143,7 +1143,7 @@ namespace LayoutDesignerSDK
 
                     GlobalData.ObjectAllList.Add(StorageObj);
                 }
-                else if (object_header.ObjectType == 4)
+                else if (object_header.ObjectType == DefineData.OBJECT_TYPE_FILL)
                 {
                     if (!ObjectFillGet(ref fill, fs))
                     {
@@ -1156,7 +1156,7 @@ namespace LayoutDesignerSDK
 
                     GlobalData.ObjectAllList.Add(StorageObj);
                 }
-                else if (object_header.ObjectType == 5)
+                else if (object_header.ObjectType == DefineData.OBJECT_TYPE_LINE)
                 {
                     if(!ObjectLineGet(ref line,fs)){
                         return false;
@@ -1168,7 +1168,7 @@ namespace LayoutDesignerSDK
 
                     GlobalData.ObjectAllList.Add(StorageObj);
                 }
-                else if (object_header.ObjectType == 6)
+                else if (object_header.ObjectType == DefineData.OBJECT_TYPE_IMAGE)
                 {
                     if(!ObjectImageGet(ref image,fs)){
                         return false;
@@ -1180,7 +1180,7 @@ namespace LayoutDesignerSDK
 
                     GlobalData.ObjectAllList.Add(StorageObj);
                 }
-                else if (object_header.ObjectType == 7)
+                else if (object_header.ObjectType == DefineData.OBJECT_TYPE_BAR1)
                 {
                     if (!ObjectBarcode1dGet(ref barcode1d, fs))
                     {
@@ -1194,7 +1194,7 @@ namespace LayoutDesignerSDK
 
                     GlobalData.ObjectAllList.Add(StorageObj);
                 }
-                else if (object_header.ObjectType == 8)
+                else if (object_header.ObjectType == DefineData.OBJECT_TYPE_BAR2)
                 {
                     if (!ObjectBarcode2dGet(ref barcode2d, fs))
                     {
@@ -1208,7 +1208,7 @@ namespace LayoutDesignerSDK
 
                     GlobalData.ObjectAllList.Add(StorageObj);
                 }
-                else if (object_header.ObjectType == 9)
+                else if (object_header.ObjectType == DefineData.OBJECT_TYPE_MACRO)
                 {
                     if (!ObjectMacroGet(ref macro, fs))
                     {
@@ -1245,7 +1245,7 @@ namespace LayoutDesignerSDK
         {
             int i;
 
-            StructData.SOP_OBJECT_HEADER object_hedader = new StructData.SOP_OBJECT_HEADER();
+            StructData.SOP_OBJECT_HEADER object_header = new StructData.SOP_OBJECT_HEADER();
 
 
             // ObjectNum is refreshed from the live list before the header is written. The loader
@@ -1259,66 +1259,66 @@ namespace LayoutDesignerSDK
             for (i = 0; i < GlobalData.ObjectAllList.Count; i++)
             {
                 StructData.StorageObjectItem StorageObj = (StructData.StorageObjectItem)GlobalData.ObjectAllList[i];
-                object_hedader = (StructData.SOP_OBJECT_HEADER)StorageObj.header_data;
+                object_header = (StructData.SOP_OBJECT_HEADER)StorageObj.header_data;
 
-                if (!ObjectHeaderSet(object_hedader,fs)){
+                if (!ObjectHeaderSet(object_header,fs)){
                     return false;
                 }
 
                 // Type 0 objects are written as a header only, matching the loader, which stores
                 // null variable data for them. A type outside 0 to 9 also writes a header only,
                 // and the loader would then treat the next bytes as a new header.
-                if (object_hedader.ObjectType != 0)
+                if (object_header.ObjectType != DefineData.OBJECT_TYPE_NONE)
                 {
-                    if (object_hedader.ObjectType == 1)
+                    if (object_header.ObjectType == DefineData.OBJECT_TYPE_TEXT)
                     {
                         if (!ObjectTextSet((StructData.SOP_OBJECT_TEXT)StorageObj.variable_data,fs)){
                             return false;
                         }
                     }
-                    else if (object_hedader.ObjectType == 2)
+                    else if (object_header.ObjectType == DefineData.OBJECT_TYPE_PTEXT)
                     {
                         if(!ObjectPrinterTextSet((StructData.SOP_OBJECT_TEXT_PRINTER)StorageObj.variable_data,fs)){
                             return false;
                         }
                     }
-                    else if (object_hedader.ObjectType == 3)
+                    else if (object_header.ObjectType == DefineData.OBJECT_TYPE_RECT)
                     {
                         if(!ObjectRectangleSet((StructData.SOP_OBJECT_RECTANGLE)StorageObj.variable_data,fs)){
                             return false;
                         }
                     }
-                    else if (object_hedader.ObjectType == 4)
+                    else if (object_header.ObjectType == DefineData.OBJECT_TYPE_FILL)
                     {
                         if(!ObjectFillSet((StructData.SOP_OBJECT_FILL)StorageObj.variable_data,fs)){
                             return false;
                         }
                     }
-                    else if (object_hedader.ObjectType == 5)
+                    else if (object_header.ObjectType == DefineData.OBJECT_TYPE_LINE)
                     {
                         if(!ObjectLineSet((StructData.SOP_OBJECT_LINE)StorageObj.variable_data,fs)){
                             return false;
                         }
                     }
-                    else if (object_hedader.ObjectType == 6)
+                    else if (object_header.ObjectType == DefineData.OBJECT_TYPE_IMAGE)
                     {
                         if(!ObjectImageSet((StructData.SOP_OBJECT_IMAGE)StorageObj.variable_data,fs)){
                             return false;
                         }
                     }
-                    else if (object_hedader.ObjectType == 7) 
+                    else if (object_header.ObjectType == DefineData.OBJECT_TYPE_BAR1) 
                     {
                         if(!ObjectBarcode1dSet((StructData.SOP_OBJECT_BARCODE_1D)StorageObj.variable_data,fs)){
                             return false;
                         }
                     }
-                    else if (object_hedader.ObjectType == 8)
+                    else if (object_header.ObjectType == DefineData.OBJECT_TYPE_BAR2)
                     {
                         if (!ObjectBarcode2dSet((StructData.SOP_OBJECT_BARCODE_2D)StorageObj.variable_data, fs)){
                             return false;
                         }
                     }
-                    else if (object_hedader.ObjectType == 9) 
+                    else if (object_header.ObjectType == DefineData.OBJECT_TYPE_MACRO) 
                     {
                         if(!ObjectMacroSet((StructData.SOP_OBJECT_MACRO)StorageObj.variable_data,fs)){
                             return false;
@@ -1352,9 +1352,9 @@ namespace LayoutDesignerSDK
 
             // Defaults are applied first, so a missing file or a missing key leaves these values
             // in place.
-            GlobalData.EditInfo.image_print = 1;
-            GlobalData.EditInfo.auto_save = 0;
-            GlobalData.EditInfo.compress_print = 0;
+            GlobalData.EditInfo.image_print = DefineData.IMAGE_PRINT_ON;
+            GlobalData.EditInfo.auto_save = DefineData.AUTO_SAVE_OFF;
+            GlobalData.EditInfo.compress_print = DefineData.COMPRESS_PRINT_OFF;
 
             try
             {
@@ -1387,7 +1387,7 @@ namespace LayoutDesignerSDK
                     // Values that fail to parse become 0, not the defaults set above.
                     break;
                 }
-                if (lineData[0].CompareTo("image-print") == 0)
+                if (lineData[0].CompareTo(DefineData.INIFILE_IMP) == 0)
                 {
                     try
                     {
@@ -1399,7 +1399,7 @@ namespace LayoutDesignerSDK
                         GlobalData.EditInfo.image_print = 0;
                     }
                 }
-                if (lineData[0].CompareTo("auto-save") == 0)
+                if (lineData[0].CompareTo(DefineData.INIFILE_ATS) == 0)
                 {
                     try
                     {
@@ -1411,7 +1411,7 @@ namespace LayoutDesignerSDK
                         GlobalData.EditInfo.auto_save = 0;
                     }
                 }
-                if (lineData[0].CompareTo("compress-print") == 0)
+                if (lineData[0].CompareTo(DefineData.INIFILE_CMP) == 0)
                 {
                     try
                     {
@@ -1461,15 +1461,15 @@ namespace LayoutDesignerSDK
             // Lines end with '\n' only, which is the separator that ini_file_load splits on.
             byte[] crfBuffer = Portable.Text.Encoding.GetEncoding("Shift_JIS").GetBytes("\n");
 
-            byte[] binImagePrintData = Portable.Text.Encoding.GetEncoding("Shift_JIS").GetBytes("image-print=" + GlobalData.EditInfo.image_print.ToString());
+            byte[] binImagePrintData = Portable.Text.Encoding.GetEncoding("Shift_JIS").GetBytes(DefineData.INIFILE_IMP + "=" + GlobalData.EditInfo.image_print.ToString());
             dst.Write(binImagePrintData, 0, binImagePrintData.Length);
             dst.Write(crfBuffer, 0, crfBuffer.Length);
 
-            byte[] binAutoSaveData = Portable.Text.Encoding.GetEncoding("Shift_JIS").GetBytes("auto-save=" + GlobalData.EditInfo.auto_save.ToString());
+            byte[] binAutoSaveData = Portable.Text.Encoding.GetEncoding("Shift_JIS").GetBytes(DefineData.INIFILE_ATS + "=" + GlobalData.EditInfo.auto_save.ToString());
             dst.Write(binAutoSaveData, 0, binAutoSaveData.Length);
             dst.Write(crfBuffer, 0, crfBuffer.Length);
 
-            byte[] binCompPrintData = Portable.Text.Encoding.GetEncoding("Shift_JIS").GetBytes("compress-print=" + GlobalData.EditInfo.compress_print.ToString());
+            byte[] binCompPrintData = Portable.Text.Encoding.GetEncoding("Shift_JIS").GetBytes(DefineData.INIFILE_CMP + "=" + GlobalData.EditInfo.compress_print.ToString());
             dst.Write(binCompPrintData, 0, binCompPrintData.Length);
             dst.Write(crfBuffer, 0, crfBuffer.Length);
 
