@@ -44,7 +44,7 @@ namespace LayoutDesignerSDK
 
 			EditData2.HeaderInit ();
 
-            FileData.ini_file_load("layout2.ini");
+            FileData.ini_file_load(DefineData.INI_FILE_NAME);
 
             if (GlobalData.EditInfo.arg == null) {
                 EditData2.NewEdit();
@@ -300,7 +300,7 @@ namespace LayoutDesignerSDK
                 sendData[send_size++] = (Byte)(0x00);
                 // The bitmap is sent only when image_print is 1; otherwise only the command
                 // framing and serial data go out.
-                if (GlobalData.EditInfo.image_print == 1)
+                if (GlobalData.EditInfo.image_print == DefineData.IMAGE_PRINT_ON)
                 {
                     //白黒反転
                     for (cnt = 0; cnt < rawData.Length; cnt++)
@@ -312,7 +312,7 @@ namespace LayoutDesignerSDK
                     // The compressor's print width is the page width in bytes, not the image
                     // width, so the page width must already be set.
                     Compress.SetPrintWidth((int)GlobalData.HeaderInfo.PageWidth / 8);
-                    if (GlobalData.EditInfo.compress_print == 1)
+                    if (GlobalData.EditInfo.compress_print == DefineData.COMPRESS_PRINT_ON)
                         Compress.CompressBitmap((int)bitmap.Size.Width, (int)bitmap.Size.Height, bit_width, rawData, ref sendData, ref send_size);
                     else
                         Compress.NormalBitmap((int)bitmap.Size.Width, (int)bitmap.Size.Height, bit_width, rawData, ref sendData, ref send_size);
@@ -344,7 +344,7 @@ namespace LayoutDesignerSDK
 				sendData [send_size++] = (Byte)'\x1D';	//GS
 				sendData [send_size++] = (Byte)'\x54';	//T 
 				sendData [send_size++] = (Byte)'\x00';
-                if (GlobalData.EditInfo.image_print == 1)
+                if (GlobalData.EditInfo.image_print == DefineData.IMAGE_PRINT_ON)
                 {
                     //白黒反転
                     for (cnt =0 ;cnt < rawData.Length; cnt++)
@@ -352,7 +352,7 @@ namespace LayoutDesignerSDK
                         rawData[cnt] ^= 0xff;
                     }
                         Compress.SetPrintWidth((int)GlobalData.HeaderInfo.PageWidth / 8);
-                    if (GlobalData.EditInfo.compress_print == 1)
+                    if (GlobalData.EditInfo.compress_print == DefineData.COMPRESS_PRINT_ON)
                         Compress.CompressBitmapDatecs((int)bitmap.Size.Width, (int)bitmap.Size.Height, bit_width, rawData, ref sendData, ref send_size);
                     else
                         Compress.NormalBitmapDatecs ((int)bitmap.Size.Width, (int)bitmap.Size.Height, bit_width, rawData, ref sendData, ref send_size);
@@ -404,7 +404,7 @@ namespace LayoutDesignerSDK
 				// advanced values back to the layout file.
 				EditData2.TextSerialUpdate ();
 
-				if (GlobalData.EditInfo.auto_save == 1)
+				if (GlobalData.EditInfo.auto_save == DefineData.AUTO_SAVE_ON)
 				{
 					FileData data2 = new FileData();
 					data2.OverWrite();
@@ -429,7 +429,7 @@ namespace LayoutDesignerSDK
 				await BlePrintAsync (blename, data, size);
 				EditData2.TextSerialUpdate ();
 
-				if (GlobalData.EditInfo.auto_save == 1) {
+				if (GlobalData.EditInfo.auto_save == DefineData.AUTO_SAVE_ON) {
 					FileData data2 = new FileData ();
 					data2.OverWrite ();
 				}
@@ -543,7 +543,7 @@ namespace LayoutDesignerSDK
 			for (int i = 0;i< rawData.Length;++i) {
 				rawData [i] ^= 0xff;
 			}
-			if (GlobalData.EditInfo.compress_print == 1)
+			if (GlobalData.EditInfo.compress_print == DefineData.COMPRESS_PRINT_ON)
 				Compress.CompressBitmap((int)bitmap.Size.Width, (int)bitmap.Size.Height, bit_width, rawData, ref sendData, ref send_size);
 			else
 				Compress.NormalBitmap((int)bitmap.Size.Width, (int)bitmap.Size.Height, bit_width, rawData, ref sendData, ref send_size);
@@ -572,7 +572,7 @@ namespace LayoutDesignerSDK
 			sendData [send_size++] = 0x3a;	//'0x3a'
 			sendData [send_size++] = (Byte)(sel);	//1
 
-			if (printer == 12 || printer == 13) {
+			if (printer == DefineData.PRINTER_SM4_21 || printer == DefineData.PRINTER_SM4_31) {
 				sendData [send_size++] = (Byte)1;	//
 				for (int cnt = 0; cnt < bytearray1.Length; ++cnt) {
 					sendData [send_size++] = bytearray1 [cnt];
@@ -585,7 +585,7 @@ namespace LayoutDesignerSDK
 			// For printers 12 and 13 the length also counts the 10-byte fixed-length init block
 			// sent ahead of the native code.
 			int tailsize = setting_address2;
-			if (printer == 12 || printer == 13) {
+			if (printer == DefineData.PRINTER_SM4_21 || printer == DefineData.PRINTER_SM4_31) {
 				tailsize += 10;
 			}
 			// The length is sent little-endian, low byte first.
@@ -603,7 +603,7 @@ namespace LayoutDesignerSDK
             // "000012". An empty init is sent as "1", and more than 6 bytes would make the offset
             // negative.
             int offset = INIT_SIZE - bytes.Length;
-			if (printer == 12 || printer == 13) {
+			if (printer == DefineData.PRINTER_SM4_21 || printer == DefineData.PRINTER_SM4_31) {
 				sendData [send_size++] = 0x1d;	//固定長データ 初期化
 				sendData [send_size++] = (Byte)'C';	//0x43
 				sendData [send_size++] = (Byte)'3';	//0x33
