@@ -725,21 +725,21 @@ namespace LayoutDesignerSDK
 		/// </summary>
 		public static void SerialUpdate(ref StructData.StorageObjectItem obj_item)
 		{
-			if (obj_item.type == (uint)DefineData.OBJECT_TYPE_TEXT)
+			if (obj_item.type == DefineData.OBJECT_TYPE_TEXT)
 			{
 				// variable_data holds a struct, so the changed copy has to be stored back into
 				// obj_item, or the update is lost.
 				StructData.SOP_OBJECT_TEXT data = (StructData.SOP_OBJECT_TEXT)(obj_item.variable_data);
-				serial_number = (uint)data.SerialNumber;
-				serial_number_type = (uint)data.SerialNumberType;
-				serial_incdec = (uint)data.SerialIncDec;
-				object_incdec = (uint)data.ObjectIncDec;
-				counter = (uint)data.SerialCounter;
+				serial_number = data.SerialNumber;
+				serial_number_type = data.SerialNumberType;
+				serial_incdec = data.SerialIncDec;
+				object_incdec = data.ObjectIncDec;
+				counter = data.SerialCounter;
 				serial_format = data.SerialFormat;
-				count_init = (uint)data.CounterInit;
-				count_max = (uint)data.CounterMax;
-				print_serial = (uint)data.PrintSerial;
-				print_object = (uint)data.PrintObject;
+				count_init = data.CounterInit;
+				count_max = data.CounterMax;
+				print_serial = data.PrintSerial;
+				print_object = data.PrintObject;
 
 				string str = SerialUpdateCore();
 				data.Text = str;
@@ -754,21 +754,21 @@ namespace LayoutDesignerSDK
 				data.PrintSerial = print_serial;
 				data.PrintObject = print_object;
 
-				obj_item.variable_data = (object)data;
+				obj_item.variable_data = data;
 			} 
-			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_PTEXT) 
+			else if (obj_item.type == DefineData.OBJECT_TYPE_PTEXT) 
 			{
 				StructData.SOP_OBJECT_TEXT_PRINTER data = (StructData.SOP_OBJECT_TEXT_PRINTER)(obj_item.variable_data);
-				serial_number = (uint)data.SerialNumber;
-				serial_number_type = (uint)data.SerialNumberType;
-				serial_incdec = (uint)data.SerialIncDec;
-				object_incdec = (uint)data.ObjectIncDec;
-				counter = (uint)data.SerialCounter;
+				serial_number = data.SerialNumber;
+				serial_number_type = data.SerialNumberType;
+				serial_incdec = data.SerialIncDec;
+				object_incdec = data.ObjectIncDec;
+				counter = data.SerialCounter;
 				serial_format = data.SerialFormat;
-				count_init = (uint)data.CounterInit;
-				count_max = (uint)data.CounterMax;
-				print_serial = (uint)data.PrintSerial;
-				print_object = (uint)data.PrintObject;
+				count_init = data.CounterInit;
+				count_max = data.CounterMax;
+				print_serial = data.PrintSerial;
+				print_object = data.PrintObject;
 
 				string str = SerialUpdateCore();
 				data.Text = str;
@@ -783,21 +783,21 @@ namespace LayoutDesignerSDK
 				data.PrintSerial = print_serial;
 				data.PrintObject = print_object;
 
-				obj_item.variable_data = (object)data;
+				obj_item.variable_data = data;
 			} 
-			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_BAR1) 
+			else if (obj_item.type == DefineData.OBJECT_TYPE_BAR1) 
 			{
 				StructData.SOP_OBJECT_BARCODE_1D data = (StructData.SOP_OBJECT_BARCODE_1D)(obj_item.variable_data);
-				serial_number = (uint)data.SerialNumber;
-				serial_number_type = (uint)data.SerialNumberType;
-				serial_incdec = (uint)data.SerialIncDec;
-				object_incdec = (uint)data.ObjectIncDec;
-				counter = (uint)data.SerialCounter;
+				serial_number = data.SerialNumber;
+				serial_number_type = data.SerialNumberType;
+				serial_incdec = data.SerialIncDec;
+				object_incdec = data.ObjectIncDec;
+				counter = data.SerialCounter;
 				serial_format = data.SerialFormat;
-				count_init = (uint)data.CounterInit;
-				count_max = (uint)data.CounterMax;
-				print_serial = (uint)data.PrintSerial;
-				print_object = (uint)data.PrintObject;
+				count_init = data.CounterInit;
+				count_max = data.CounterMax;
+				print_serial = data.PrintSerial;
+				print_object = data.PrintObject;
 
 				string str = SerialUpdateCore();
 				data.BarcodeData = str;
@@ -812,21 +812,21 @@ namespace LayoutDesignerSDK
 				data.PrintSerial = print_serial;
 				data.PrintObject = print_object;
 
-				obj_item.variable_data = (object)data;
+				obj_item.variable_data = data;
 			} 
-			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_BAR2) 
+			else if (obj_item.type == DefineData.OBJECT_TYPE_BAR2) 
 			{
 				StructData.SOP_OBJECT_BARCODE_2D data = (StructData.SOP_OBJECT_BARCODE_2D)(obj_item.variable_data);
-				serial_number = (uint)data.SerialNumber;
-				serial_number_type = (uint)data.SerialNumberType;
-				serial_incdec = (uint)data.SerialIncDec;
-				object_incdec = (uint)data.ObjectIncDec;
-				counter = (uint)data.SerialCounter;
+				serial_number = data.SerialNumber;
+				serial_number_type = data.SerialNumberType;
+				serial_incdec = data.SerialIncDec;
+				object_incdec = data.ObjectIncDec;
+				counter = data.SerialCounter;
 				serial_format = data.SerialFormat;
-				count_init = (uint)data.CounterInit;
-				count_max = (uint)data.CounterMax;
-				print_serial = (uint)data.PrintSerial;
-				print_object = (uint)data.PrintObject;
+				count_init = data.CounterInit;
+				count_max = data.CounterMax;
+				print_serial = data.PrintSerial;
+				print_object = data.PrintObject;
 
 				string str = SerialUpdateCore();
 				data.BarcodeData = str;
@@ -841,7 +841,7 @@ namespace LayoutDesignerSDK
 				data.PrintSerial = print_serial;
 				data.PrintObject = print_object;
 
-				obj_item.variable_data = (object)data;
+				obj_item.variable_data = data;
 			}
 		}
 
@@ -859,19 +859,19 @@ namespace LayoutDesignerSDK
 
 		public static void SerialInit(ref StructData.StorageObjectItem obj_item)
 		{
-			if (obj_item.type == (uint)DefineData.OBJECT_TYPE_TEXT)
+			if (obj_item.type == DefineData.OBJECT_TYPE_TEXT)
 			{
 				StructData.SOP_OBJECT_TEXT data = (StructData.SOP_OBJECT_TEXT)(obj_item.variable_data);
-				serial_number = (uint)data.SerialNumber;
-				serial_number_type = (uint)data.SerialNumberType;
-				serial_incdec = (uint)data.SerialIncDec;
-				object_incdec = (uint)data.ObjectIncDec;
-				counter = (uint)data.SerialCounter;
+				serial_number = data.SerialNumber;
+				serial_number_type = data.SerialNumberType;
+				serial_incdec = data.SerialIncDec;
+				object_incdec = data.ObjectIncDec;
+				counter = data.SerialCounter;
 				serial_format = data.SerialFormat;
-				count_init = (uint)data.CounterInit;
-				count_max = (uint)data.CounterMax;
-				print_serial = (uint)data.PrintSerial;
-				print_object = (uint)data.PrintObject;
+				count_init = data.CounterInit;
+				count_max = data.CounterMax;
+				print_serial = data.PrintSerial;
+				print_object = data.PrintObject;
 
 				string str = SerialInitCore();
 				data.Text = str;
@@ -886,21 +886,21 @@ namespace LayoutDesignerSDK
 				data.PrintSerial = print_serial;
 				data.PrintObject = print_object;
 
-				obj_item.variable_data = (object)data;
+				obj_item.variable_data = data;
 			} 
-			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_PTEXT) 
+			else if (obj_item.type == DefineData.OBJECT_TYPE_PTEXT) 
 			{
 				StructData.SOP_OBJECT_TEXT_PRINTER data = (StructData.SOP_OBJECT_TEXT_PRINTER)(obj_item.variable_data);
-				serial_number = (uint)data.SerialNumber;
-				serial_number_type = (uint)data.SerialNumberType;
-				serial_incdec = (uint)data.SerialIncDec;
-				object_incdec = (uint)data.ObjectIncDec;
-				counter = (uint)data.SerialCounter;
+				serial_number = data.SerialNumber;
+				serial_number_type = data.SerialNumberType;
+				serial_incdec = data.SerialIncDec;
+				object_incdec = data.ObjectIncDec;
+				counter = data.SerialCounter;
 				serial_format = data.SerialFormat;
-				count_init = (uint)data.CounterInit;
-				count_max = (uint)data.CounterMax;
-				print_serial = (uint)data.PrintSerial;
-				print_object = (uint)data.PrintObject;
+				count_init = data.CounterInit;
+				count_max = data.CounterMax;
+				print_serial = data.PrintSerial;
+				print_object = data.PrintObject;
 
 				string str = SerialInitCore();
 				data.Text = str;
@@ -915,21 +915,21 @@ namespace LayoutDesignerSDK
 				data.PrintSerial = print_serial;
 				data.PrintObject = print_object;
 
-				obj_item.variable_data = (object)data;
+				obj_item.variable_data = data;
 			} 
-			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_BAR1) 
+			else if (obj_item.type == DefineData.OBJECT_TYPE_BAR1) 
 			{
 				StructData.SOP_OBJECT_BARCODE_1D data = (StructData.SOP_OBJECT_BARCODE_1D)(obj_item.variable_data);
-				serial_number = (uint)data.SerialNumber;
-				serial_number_type = (uint)data.SerialNumberType;
-				serial_incdec = (uint)data.SerialIncDec;
-				object_incdec = (uint)data.ObjectIncDec;
-				counter = (uint)data.SerialCounter;
+				serial_number = data.SerialNumber;
+				serial_number_type = data.SerialNumberType;
+				serial_incdec = data.SerialIncDec;
+				object_incdec = data.ObjectIncDec;
+				counter = data.SerialCounter;
 				serial_format = data.SerialFormat;
-				count_init = (uint)data.CounterInit;
-				count_max = (uint)data.CounterMax;
-				print_serial = (uint)data.PrintSerial;
-				print_object = (uint)data.PrintObject;
+				count_init = data.CounterInit;
+				count_max = data.CounterMax;
+				print_serial = data.PrintSerial;
+				print_object = data.PrintObject;
 
 				string str = SerialInitCore();
 				data.BarcodeData = str;
@@ -944,21 +944,21 @@ namespace LayoutDesignerSDK
 				data.PrintSerial = print_serial;
 				data.PrintObject = print_object;
 
-				obj_item.variable_data = (object)data;
+				obj_item.variable_data = data;
 			} 
-			else if (obj_item.type == (uint)DefineData.OBJECT_TYPE_BAR2) 
+			else if (obj_item.type == DefineData.OBJECT_TYPE_BAR2) 
 			{
 				StructData.SOP_OBJECT_BARCODE_2D data = (StructData.SOP_OBJECT_BARCODE_2D)(obj_item.variable_data);
-				serial_number = (uint)data.SerialNumber;
-				serial_number_type = (uint)data.SerialNumberType;
-				serial_incdec = (uint)data.SerialIncDec;
-				object_incdec = (uint)data.ObjectIncDec;
-				counter = (uint)data.SerialCounter;
+				serial_number = data.SerialNumber;
+				serial_number_type = data.SerialNumberType;
+				serial_incdec = data.SerialIncDec;
+				object_incdec = data.ObjectIncDec;
+				counter = data.SerialCounter;
 				serial_format = data.SerialFormat;
-				count_init = (uint)data.CounterInit;
-				count_max = (uint)data.CounterMax;
-				print_serial = (uint)data.PrintSerial;
-				print_object = (uint)data.PrintObject;
+				count_init = data.CounterInit;
+				count_max = data.CounterMax;
+				print_serial = data.PrintSerial;
+				print_object = data.PrintObject;
 
 				string str = SerialInitCore();
 				data.BarcodeData = str;
@@ -973,7 +973,7 @@ namespace LayoutDesignerSDK
 				data.PrintSerial = print_serial;
 				data.PrintObject = print_object;
 
-				obj_item.variable_data = (object)data;
+				obj_item.variable_data = data;
 			}
 		}
 	}
