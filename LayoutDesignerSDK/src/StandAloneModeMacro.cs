@@ -91,7 +91,7 @@ namespace LayoutDesignerSDK
 
             // Nothing is added once the slot holds 30 entries; the call is then silently
             // ignored.
-            if (sort_list[sel].Count < 30)
+            if (sort_list[sel].Count < DefineData.STANDARD_MODE_MAX_REGIST)
             {
                 for (i = 0; i < 6; i++)
                 {
@@ -464,7 +464,7 @@ namespace LayoutDesignerSDK
             int i, j, k, m;
             byte[] databuf = new byte[2048];
             int num;
-            byte[] bbb = null;
+            byte[] str_bytes = null;
 
             num = int.Parse(comboBoxSelectNo_Text);
             int sel = num;
@@ -474,26 +474,26 @@ namespace LayoutDesignerSDK
             for (i = 0; i < sort_list[sel].Count; i++)
             {
                 StructData._StdDocMacroDestList sort = (StructData._StdDocMacroDestList)sort_list[sel][i];
-                string str1 = GlobalData.StandaloneModeMacro[sort.src].code;
+                string code = GlobalData.StandaloneModeMacro[sort.src].code;
                 if (sort.str != null && sort.str != "")
                 {
-                    // bbb is set only for entries with a string and is never reset, but it is read
-                    // only under the same non-empty check, so a stale value is not written.
-                    bbb = Encoding.ASCII.GetBytes(sort.str);
+                    // str_bytes is set only for entries with a string and is never reset, but it is
+                    // read only under the same non-empty check, so a stale value is not written.
+                    str_bytes = Encoding.ASCII.GetBytes(sort.str);
                 }
-                Array.Resize(ref databuf, Math.Max(databuf.Length, m + sort.quant * (str1.Length / 2 + 4 + sort.num + (sort.str ?? "").Length)));
+                Array.Resize(ref databuf, Math.Max(databuf.Length, m + sort.quant * (code.Length / 2 + 4 + sort.num + (sort.str ?? "").Length)));
                 for (k = 0; k < sort.quant; k++)
                 {
                     // The table code is a hex string read two characters at a time; for example
                     // "1C2F" gives the bytes 0x1C, 0x2F. The string must have an even length.
-                    for (j = 0; j < str1.Length; j += 2)
+                    for (j = 0; j < code.Length; j += 2)
                     {
-                        string str2 = str1.Substring(j, 2);
-                        databuf[m++] = (byte)int.Parse(str2, System.Globalization.NumberStyles.HexNumber);
+                        string code_byte = code.Substring(j, 2);
+                        databuf[m++] = (byte)int.Parse(code_byte, System.Globalization.NumberStyles.HexNumber);
                     }
                     // For this code, one extra byte carrying the slot number follows the command:
                     // slot 0 gives 0, slot 1 gives 1, and slot 2 gives 3.
-                    if (str1 == "1C2F") // マクロ再生コマンドは枚数情報もUSB版に合わせる
+                    if (code == "1C2F") // マクロ再生コマンドは枚数情報もUSB版に合わせる
                     {
                         if (num < 2)
                         {
@@ -512,29 +512,29 @@ namespace LayoutDesignerSDK
                     {
                         if (sort.src == QR_CMD) // QRコマンド.
                         {
-                            if (bbb != null)
+                            if (str_bytes != null)
                             {
                                 // QR data is framed as two zero bytes, then the ASCII bytes, then
                                 // a terminating zero; for example "AB" becomes 00 00 41 42 00.
                                 databuf[m++] = 0;
                                 databuf[m++] = 0;
 
-                                for (j = 0; j < bbb.Length; j++)
+                                for (j = 0; j < str_bytes.Length; j++)
                                 {
-                                    databuf[m++] = bbb[j];
+                                    databuf[m++] = str_bytes[j];
                                 }
                                 databuf[m++] = 0;
                             }
                         }
                         else if (sort.src == STRVAL_CMD) // 文字列変数コマンド.
                         {
-                            if (bbb != null)
+                            if (str_bytes != null)
                             {
                                 // String-variable text is written as ASCII bytes followed by a
                                 // single terminating zero, with no leading bytes.
-                                for (j = 0; j < bbb.Length; j++)
+                                for (j = 0; j < str_bytes.Length; j++)
                                 {
-                                    databuf[m++] = bbb[j];
+                                    databuf[m++] = str_bytes[j];
                                 }
                                 databuf[m++] = 0;
                             }
@@ -588,7 +588,7 @@ namespace LayoutDesignerSDK
             int i;
             int sel = comboBoxSelectNo;
             string msg;
-            string sss = "";
+            string str = "";
 
             if (listBoxLeft_SelectedIndex != -1)
             {
@@ -605,11 +605,11 @@ namespace LayoutDesignerSDK
                 msg = GlobalData.StandaloneModeMacro[sort.src].command;
                 if (sort.src == QR_CMD)
                 {
-                    sss = textBox_qrdata;
+                    str = textBox_qrdata;
                 }
                 else if (sort.src == STRVAL_CMD)
                 {
-                    sss = textBox_vrdata;
+                    str = textBox_vrdata;
                 }
                 for (i = 0; i < 6; i++)
                 {
@@ -620,7 +620,7 @@ namespace LayoutDesignerSDK
                 }
                 if (sort.src == QR_CMD || sort.src == STRVAL_CMD)
                 {
-                    msg = msg + "," + sss;
+                    msg = msg + "," + str;
                 }
                 msg = msg + " x " + num.ToString();
                 // Suppresses the selection refresh that replacing the display item may trigger, so
@@ -633,7 +633,7 @@ namespace LayoutDesignerSDK
                 // The entry keeps the para array itself, so all six clamped values are stored even
                 // past num.
                 sort2.parameter = para;
-                sort2.str = sss;
+                sort2.str = str;
                 sort2.quant = num;
                 sort_list[sel][index] = sort2;
                 // Reloads the fields from the stored entry so they show the clamped values that
