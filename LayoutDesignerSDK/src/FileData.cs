@@ -239,10 +239,10 @@ namespace LayoutDesignerSDK
                 bw.Write(header.ObjectType);
 
                 // The name is written as UTF-8, as it is read back.
-                byte[] Array = System.Text.Encoding.UTF8.GetBytes(header.ObjectName);
-                i = Array.Length;
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(header.ObjectName);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
                 bw.Write(header.OperationType);
                 bw.Write(header.ObjectWidth);
@@ -322,15 +322,15 @@ namespace LayoutDesignerSDK
 
             try
             {
-                byte[] Array = Encoding.UTF8.GetBytes(text.Text);
-                i = Array.Length;
+                byte[] bytes = Encoding.UTF8.GetBytes(text.Text);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
-                Array = Encoding.UTF8.GetBytes(text.FontName);
-                i = Array.Length;
+                bytes = Encoding.UTF8.GetBytes(text.FontName);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
                 bw.Write(text.FontSize);
                 bw.Write(text.FontItalic);
@@ -353,10 +353,10 @@ namespace LayoutDesignerSDK
                 bw.Write(text.ObjectIncDec);
                 bw.Write(text.SerialCounter);
 
-                Array = Encoding.UTF8.GetBytes(text.SerialFormat);
-                i = Array.Length;
+                bytes = Encoding.UTF8.GetBytes(text.SerialFormat);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
                 bw.Write(text.CounterInit);
                 bw.Write(text.CounterMax);
@@ -425,10 +425,10 @@ namespace LayoutDesignerSDK
 
             try
             {
-                byte[] Array = Encoding.UTF8.GetBytes(text.Text);
-                i = Array.Length;
+                byte[] bytes = Encoding.UTF8.GetBytes(text.Text);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
                 bw.Write(text.PrinterFont);
                 bw.Write(text.FontBold);
@@ -449,10 +449,10 @@ namespace LayoutDesignerSDK
                 bw.Write(text.ObjectIncDec);
                 bw.Write(text.SerialCounter);
 
-                Array = Encoding.UTF8.GetBytes(text.SerialFormat);
-                i = Array.Length;
+                bytes = Encoding.UTF8.GetBytes(text.SerialFormat);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
                 bw.Write(text.CounterInit);
                 bw.Write(text.CounterMax);
@@ -649,10 +649,10 @@ namespace LayoutDesignerSDK
                 bw.Write(barcode.HriSize);
                 bw.Write(barcode.BarWidth);
 
-                byte[] Array = Encoding.UTF8.GetBytes(barcode.BarcodeData);
-                i = Array.Length;
+                byte[] bytes = Encoding.UTF8.GetBytes(barcode.BarcodeData);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
                 bw.Write(barcode.SerialNumber);
                 bw.Write(barcode.SerialNumberType);
@@ -660,10 +660,10 @@ namespace LayoutDesignerSDK
                 bw.Write(barcode.ObjectIncDec);
                 bw.Write(barcode.SerialCounter);
 
-                Array = Encoding.UTF8.GetBytes(barcode.SerialFormat);
-                i = Array.Length;
+                bytes = Encoding.UTF8.GetBytes(barcode.SerialFormat);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
                 bw.Write(barcode.CounterInit);
                 bw.Write(barcode.CounterMax);
@@ -725,10 +725,10 @@ namespace LayoutDesignerSDK
                 bw.Write(barcode.SymbolSize);
                 bw.Write(barcode.EccLevel);
 
-                byte[] Array = Encoding.UTF8.GetBytes(barcode.BarcodeData);
-                i = Array.Length;
+                byte[] bytes = Encoding.UTF8.GetBytes(barcode.BarcodeData);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
                 bw.Write(barcode.SerialNumber);
                 bw.Write(barcode.SerialNumberType);
@@ -736,10 +736,10 @@ namespace LayoutDesignerSDK
                 bw.Write(barcode.ObjectIncDec);
                 bw.Write(barcode.SerialCounter);
 
-                Array = Encoding.UTF8.GetBytes(barcode.SerialFormat);
-                i = Array.Length;
+                bytes = Encoding.UTF8.GetBytes(barcode.SerialFormat);
+                i = bytes.Length;
                 bw.Write(i);
-                bw.Write(Array);
+                bw.Write(bytes);
 
                 bw.Write(barcode.CounterInit);
                 bw.Write(barcode.CounterMax);
@@ -814,7 +814,7 @@ namespace LayoutDesignerSDK
                 bw.Write(macro.CommandType);
                 bw.Write(macro.StartCommandNumber);
 
-                byte[] Array;
+                byte[] bytes;
                 int i, j;
                 StructData.DocMacro doc_macro;
                 ArrayList s_cmd = macro.StartCommand;
@@ -827,10 +827,10 @@ namespace LayoutDesignerSDK
 
                     bw.Write(doc_macro.CommandId);
 
-                    Array = Encoding.ASCII.GetBytes(doc_macro.Command);
-                    j = Array.Length;
+                    bytes = Encoding.ASCII.GetBytes(doc_macro.Command);
+                    j = bytes.Length;
                     bw.Write(j);
-                    bw.Write(Array);
+                    bw.Write(bytes);
                 }
 
                 bw.Write(macro.EndCommandNumber);
@@ -844,10 +844,10 @@ namespace LayoutDesignerSDK
 
                     bw.Write(doc_macro2.CommandId);
                     
-                    Array = Encoding.ASCII.GetBytes(doc_macro2.Command);
-                    j = Array.Length;
+                    bytes = Encoding.ASCII.GetBytes(doc_macro2.Command);
+                    j = bytes.Length;
                     bw.Write(j);
-                    bw.Write(Array);
+                    bw.Write(bytes);
                 }
             }
             catch
