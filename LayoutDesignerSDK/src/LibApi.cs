@@ -3168,7 +3168,7 @@ namespace LayoutDesignerSDK
                     //マクロ発信コマンド
                     string[] tmp_cmd_start;
                     StructData.DocMacro doc_cmd_start;
-                    ArrayList list = (ArrayList)om.StartCommand;
+                    ArrayList list = om.StartCommand;
                     tmp_cmd_start = new string[om.StartCommandNumber];
                     for (onum = 0; onum < om.StartCommandNumber; onum++)
                     {
@@ -3210,7 +3210,7 @@ namespace LayoutDesignerSDK
                     //マクロ着信コマンド
                     string[] tmp_cmd_end;
                     StructData.DocMacro doc_cmd_end;
-                    ArrayList list2 = (ArrayList)om.EndCommand;
+                    ArrayList list2 = om.EndCommand;
                     tmp_cmd_end = new string[om.EndCommandNumber];
                     for (onum = 0; onum < om.EndCommandNumber; onum++)
                     {
