@@ -471,7 +471,6 @@ namespace LayoutDesignerSDK
 		//マクロ呼び出し
 		public static bool SendStandaloneModeMacroToPrinter (string ipaddress, int port, int sel, string display, string init, Byte[] native, int native_size)
 		{
-
 			const int INIT_SIZE = 6;
 			Byte[] cnative = new Byte[native_size + 6];
 			int printer = (int)GlobalData.HeaderInfo.Printer - 1;	//機種選択
