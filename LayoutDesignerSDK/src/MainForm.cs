@@ -208,18 +208,18 @@ namespace LayoutDesignerSDK
 		//--------------------------------
 		public static UIImage MakeImageToBitmap()
         {
-			int width, height;
-			Byte[] bigbuff = new Byte[(int)(256*16)];
+			int plot_size, rev_size;
+			Byte[] bigbuff = new Byte[256*16];
 			Byte[] revData = new Byte[64];
 			Byte[] plotData = new Byte[64];
-			int plotType = 0;
+			int big_size = 0;
 
-			height = 0;
-			plotType = 0;
-			width = 0;
+			rev_size = 0;
+			big_size = 0;
+			plot_size = 0;
 
 			//Normal plot
-			ViewData.PrinterPlotData(ref revData, ref height, ref bigbuff, ref plotType, ref plotData, ref width);
+			ViewData.PrinterPlotData(ref revData, ref rev_size, ref bigbuff, ref big_size, ref plotData, ref plot_size);
 			return GlobalData.EditInfo.edit_image;
 		}
 
@@ -233,7 +233,7 @@ namespace LayoutDesignerSDK
 			int height;
 			int send_size;
 			int byte_width, colum;
-			Byte[] bigbuff = new Byte[(int)(256*16)];
+			Byte[] bigbuff = new Byte[256*16];
 			Byte[] revData = new Byte[64];
 			Byte[] plotData = new Byte[64];
 			int rev_size, big_size, plot_size;
