@@ -3531,7 +3531,7 @@ namespace LayoutDesignerSDK
 				}
 
                 StandaloneModeMacro.comboBoxSelectNo = macro_select;
-				int i, j;
+				int i;
 				for (i = 0; i < StandaloneModeMacro.sort_list[macro_select].Count; i++)
 				{
 					string str_item_0 = "0";
@@ -3569,7 +3569,6 @@ namespace LayoutDesignerSDK
 					{
 						str_item_5 = docList.parameter[5].ToString();
 					}
-					j = docList.quant;
 					string qr_data;
 					string vr_data;
 					// Index 15 in STAND_MACRO_CMD is QR_CODE and index 20 is STRVAL_SET. Only
@@ -3593,7 +3592,7 @@ namespace LayoutDesignerSDK
 					}
 
 					//set item.
-					string str_item = item_0 + "," + str_item_0 + "," + str_item_1 + "," + str_item_2 + "," + str_item_3 + "," + str_item_4 + "," + str_item_5 + "," + qr_data + "," + vr_data + "," + j.ToString();
+					string str_item = item_0 + "," + str_item_0 + "," + str_item_1 + "," + str_item_2 + "," + str_item_3 + "," + str_item_4 + "," + str_item_5 + "," + qr_data + "," + vr_data + "," + docList.quant.ToString();
 					// stand_cmd must be supplied by the caller with at least as many slots as the
 					// selected macro has entries; otherwise the catch block reports
 					// ERROR_CODE_STANDALONE_MACRO_GET.
