@@ -1406,7 +1406,7 @@ namespace LayoutDesignerSDK
 				double aspectw, aspecth;
 				int w = rect.Width;
 				int h = rect.Height;
-				GlobalData.ImageInfo.aspect = 1u;
+				GlobalData.ImageInfo.aspect = DefineData.ASPECT_RATIO_KEEP;
 				// Only the longer side of the requested rectangle is kept; the other side follows
 				// the source image's proportions. For example, a 200x100 image in a 160x120
 				// rectangle gives aspectw = 200 / 160 = 1.25 and a height of 100 / 1.25 = 80, so
@@ -1429,7 +1429,7 @@ namespace LayoutDesignerSDK
 			}
 			else
 			{
-				GlobalData.ImageInfo.aspect = 0u;
+				GlobalData.ImageInfo.aspect = DefineData.ASPECT_RATIO_NON_KEEP;
 			}
 			GlobalData.MouseUI.rect = rect;
 
